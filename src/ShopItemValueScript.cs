@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ShopItemValueScript : MonoBehaviour
+{
+    public UISprite Icon;
+    public UILabel Des;
+    public UILabel ItemName;
+    public UILabel Cost;
+    public UISprite CostType;
+    public int ID;
+}

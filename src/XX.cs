@@ -1,0 +1,5 @@
+public struct XX
+{
+	public int x1;
+	public int x2;
+}

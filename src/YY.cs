@@ -1,0 +1,5 @@
+public struct YY
+{
+	public int y1;
+	public int y2;
+}
