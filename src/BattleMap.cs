@@ -280,7 +280,7 @@ public class BattleMap : MonoBehaviour
 	
 	public void NextLevel(int LevelId)
 	{
-		if (gameType == GameType.CheckpointMode) 
+		if (gameType == GameType.levelMode) 
 		{
 			// Unknown level ids fall back to level 1. Clearing levelMap first makes BeginGameLevel
 			// load the fresh map file.
@@ -475,7 +475,7 @@ public class BattleMap : MonoBehaviour
 		
 		string LevelString = string.Empty;
 		
-		if ( gameType == GameType.CheckpointMode)
+		if ( gameType == GameType.levelMode)
 		{
 			levelID = PlayerPrefs.GetInt("levelID");
 			
@@ -580,7 +580,7 @@ public class BattleMap : MonoBehaviour
 		
 		gameStop = false;
 		
-		if (gameType == GameType.CheckpointMode)
+		if (gameType == GameType.levelMode)
 		{
 			UIEvent.instance.close.gameObject.SetActive(true);
 			UIEvent.instance.endLessFloor.gameObject.SetActive(false);
@@ -736,7 +736,7 @@ public class BattleMap : MonoBehaviour
 		x_coordinate_old = -1;
 		y_coordinate_old = -1;
 		Vector3 v3;
-		if(gameType == GameType.CheckpointMode)
+		if(gameType == GameType.levelMode)
 		{
 			v3 = SetPosition(18 ,7);
 			heroScript.animator.Play ("Idle");
@@ -750,7 +750,7 @@ public class BattleMap : MonoBehaviour
 		heroScript.gameObject.SetActive(true);
 		
 		//初始化主角数据
-		if(gameType == GameType.CheckpointMode)
+		if(gameType == GameType.levelMode)
 		{
 			heroScript.Init();
 			backGroundObject.SetActive(true);
@@ -1242,7 +1242,7 @@ public class BattleMap : MonoBehaviour
 	//显示地图
 	public void ShowMap(int x_old,int y_old,int x_new,int y_new)
 	{
-		if(gameType == GameType.CheckpointMode)
+		if(gameType == GameType.levelMode)
 		{
 			// Checkpoint depth counts rows below row 7 and is never negative.
 			heroCurrentM = y_new >=7? y_new - 7 : 0;

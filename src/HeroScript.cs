@@ -84,7 +84,7 @@ public class HeroScript : MonoBehaviour {
 	/// The slow argument is not used; only the game type and comboNumber decide the limit.
 	/// </summary>
 	public void SetGrubTimeLimit(float slow){
-		if( BattleMap.instance.gameType == GameType.storyMode ){
+		if( BattleMap.instance.gameType == GameType.levelMode ){
 			grubTimeLimit = 0.5f;
 		}else{
 			// Outside story mode the dig interval shrinks with combo tier: 0.5 - (speed - 1) *
@@ -164,7 +164,7 @@ public class HeroScript : MonoBehaviour {
 	/// resource panel.
 	/// </summary>
 	public void UpdateOxygen(int currentFloor){
-		if (currentFloor <= 0 && BattleMap.instance.gameType == GameType.storyMode) {
+		if (currentFloor <= 0 && BattleMap.instance.gameType == GameType.levelMode) {
 			oxygen = oxygenUpgrade.MaxO2;
 			UIEvent.instance.ShowResPanel(false);
 		} else {
@@ -262,10 +262,10 @@ public class HeroScript : MonoBehaviour {
 		Vector3 array_postion = BattleMap.SetPosition (x_array, y_array);
 		int left_x_array = BattleMap.PositionToCoordinateLeftX (transform.localPosition.x);
 		int right_x_array = BattleMap.PositionToCoordinateRightX (transform.localPosition.x);
-		BattleMap.YY leftRightYY = BattleMap.PositionToCoordinateLeftRightYY (transform.localPosition.y);
+		YY leftRightYY = BattleMap.PositionToCoordinateLeftRightYY (transform.localPosition.y);
 		int up_y_array = BattleMap.PositionToCoordinateUpY (transform.localPosition.y);
 		int down_y_array = BattleMap.PositionToCoordinateDownY (transform.localPosition.y);
-		BattleMap.XX upDownXX = BattleMap.PositionToCoordinateUpDownXX (transform.localPosition.x);
+		XX upDownXX = BattleMap.PositionToCoordinateUpDownXX (transform.localPosition.x);
 		if (leftButton && upButton) {//左飞
 
 			AudioManager.instance.PlayFly();
@@ -1044,7 +1044,7 @@ public class HeroScript : MonoBehaviour {
         }
         // The normal-state check makes defeat fire once: setting state to defeat blocks repeat
         // calls.
-        if (BattleMap.instance.gameState == GameSate.normal && BattleMap.instance.gamePlaying && deadJudge)
+        if (BattleMap.instance.gameState == GameSate.common && BattleMap.instance.gamePlaying && deadJudge)
         {
 			comboEffector.transform.localScale = Vector3.zero;
             BattleMap.instance.gameState = GameSate.defeat;
@@ -1086,7 +1086,7 @@ public class HeroScript : MonoBehaviour {
 		BattleMap.instance.gameOverPanelScript.SetData(0);
     }
 	public void Victory(){
-		if (BattleMap.instance.gameState == GameSate.normal && BattleMap.instance.gamePlaying) {
+		if (BattleMap.instance.gameState == GameSate.common && BattleMap.instance.gamePlaying) {
 			BattleMap.instance.gameState = GameSate.victory;
 			BattleMap.instance.gameStop = true;
 			BattleMap.instance.gamePlaying = false;

@@ -8,6 +8,7 @@ using System.Collections;
 public class HttpScript : MonoBehaviour
 {
     public static HttpScript Instance;
+    public string url = "http://203.0.113.10:8080/";
     private void Awake()
     {
         Instance = this;
@@ -24,12 +25,11 @@ public class HttpScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Posts the pt field to a fixed address, waits for the request to finish, then logs either the
+    /// Posts the pt field to url, waits for the request to finish, then logs either the
     /// error or the response body.
     /// </summary>
     IEnumerator DoTestHttp(int pt)
     {
-		string url = "http://203.0.113.10:8080/";
 		WWWForm form = new WWWForm ();
         form.AddField("pt",pt);
 		WWW res = new WWW (url, form);

@@ -15,7 +15,7 @@ public class Status : MonoBehaviour
     private float BurnEffect;
 
 	//期望血量
-	public void DieFuchtion(float heroDesBlood)
+	public void DieFuchtion(float heroDesBlood = 0)
 	{
         if (Invincible <= 0 && PropsInvincible<=0)
         {

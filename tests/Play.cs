@@ -1,0 +1,69 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Drives the scene that Player/Scene.cs builds, as the Player does: frames, clicks and touches.
+/// </summary>
+public static class Play
+{
+    /// <summary>Builds the scene on the given save (prefs set before the start) and waits out the launch.</summary>
+    public static void Launch(params (string key, object value)[] save)
+    {
+        Engine.Clear();
+        PlayerPrefs.FilePath = null;
+        PlayerPrefs.DeleteAll();
+        foreach ((string key, object value) in save)
+            if (value is int i) PlayerPrefs.SetInt(key, i); else PlayerPrefs.SetString(key, (string)value);
+        GameDataScript.GjHint = GameDataScript.MxjHint = GameDataScript.NzjHint = false;
+        Random.InitState(7);
+        Umeng.Analytics.Events.Clear();
+        Scene.Build();
+        Wait(0.5f);
+    }
+
+    /// <summary>Launches and starts a game past the opening story (Story 1), at the given task.</summary>
+    public static void Start(int taskId = 2, params (string key, object value)[] save)
+    {
+        Launch(save.Concat(new (string, object)[] { ("Story", 1), ("TaskId", taskId) }).ToArray());
+        Click("BeginLoadClick");
+        Wait(1);
+    }
+
+    public static void Wait(float seconds) { Engine.Run(seconds); }
+
+    public static void Click(string name, int n = 1)
+    {
+        GameObject go = Program.Clickables().Where(g => g.name == name).Skip(n - 1).FirstOrDefault();
+        Assert.True(go != null, "nothing to click named " + name);
+        Engine.Click(go);
+        Engine.Step();
+    }
+
+    public static void Touch(float seconds, params string[] buttons) { Program.Touch(buttons, seconds); }
+
+    public static string Screen { get { return Program.Show(); } }
+
+    public static HeroScript Hero { get { return HeroScript.instance; } }
+
+    public static (int x, int y) HeroCell
+    {
+        get
+        {
+            Vector3 p = Hero.transform.localPosition;
+            return (BattleMap.PositionToCoordinateX(p.x), BattleMap.PositionToCoordinateY(p.y));
+        }
+    }
+
+    /// <summary>Puts the hero on a cell, as if he had walked there, and lets the map window follow.</summary>
+    public static void PutHero(int x, int y)
+    {
+        Hero.transform.localPosition = BattleMap.SetPosition(x, y);
+        Camera.main.transform.localPosition = BattleMap.SetPosition(x, y);
+        Wait(0.2f);
+    }
+
+    public static void NoErrors() { Assert.Empty(Engine.Errors.Select(e => e.ToString())); }
+}
