@@ -102,6 +102,8 @@ public static class Program
             UISprite sprite = go.GetComponent<UISprite>();
             if (sprite != null && sprite.enabled && sprite.spriteName != string.Empty)
                 sb.AppendLine(Path(go) + " [" + sprite.spriteName + "]" + (sprite.fillAmount < 1 ? " fill " + sprite.fillAmount.ToString("0.00") : ""));
+            UITexture texture = go.GetComponent<UITexture>();
+            if (texture != null && texture.enabled) sb.AppendLine(Path(go) + " <" + (texture.mainTexture != null ? texture.mainTexture.name : "") + ">");
             UISlider slider = go.GetComponent<UISlider>();
             if (slider != null) sb.AppendLine(Path(go) + " = " + slider.value.ToString("0.00"));
         }

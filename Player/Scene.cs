@@ -207,7 +207,9 @@ public static class Scene
         map.villageObject = village;
         map.backGroundObject = background;
         map.heroOxygen = Add<UISprite>(Go("heroOxygen", ui5, -300, 600));
+        map.heroOxygen.spriteName = "Oxygen";
         map.heroBlood = Add<UISprite>(Go("heroBlood", ui5, -300, 550));
+        map.heroBlood.spriteName = "Blood";
         map.heroM = Add<UILabel>(Go("heroM", ui5, 300, 600));
         map.gameOverPanelScript = Fill(Add<GameOver>(Go("GameOver", screen)));
         Clickable(map.gameOverPanelScript.levelModel);
@@ -235,7 +237,11 @@ public static class Scene
         TaskScript task = Add<TaskScript>(taskGo);
         task.UITask = Panel<TaskValueScript>("UITask");
         task.UITask.transform.parent = control.UI6.transform;
-        Add<StoryScript>(taskGo).UIStory = Clickable(Panel<StoryValueScript>("UIStory"));
+        StoryScript story = Add<StoryScript>(taskGo);
+        story.UIStory = Clickable(Panel<StoryValueScript>("UIStory"));
+        StoryValueScript storyValue = story.UIStory.GetComponent<StoryValueScript>();
+        storyValue.player.transform.parent = storyValue.LbDialoguL.transform.parent = storyValue.DialogueBgL.transform;
+        storyValue.Npc.transform.parent = storyValue.LbDialoguR.transform.parent = storyValue.DialogueBgR.transform;
 
         GameObject bag = Panel<BagValueScript>("UIBag", "PrefabBagItem", "PrefabMineItem");
         BagValueScript bagValue = bag.GetComponent<BagValueScript>();

@@ -46,6 +46,18 @@ public static class Play
 
     public static string Screen { get { return Program.Show(); } }
 
+    /// <summary>Asserts that the screen (what `show` prints) holds the text.</summary>
+    public static void Sees(string text) { string s = Screen; Assert.True(s.Contains(text), "missing \"" + text + "\" on the screen:\n" + s); }
+
+    /// <summary>Runs frames until the screen holds the text, for at most the given seconds.</summary>
+    public static void WaitToSee(string text, float seconds)
+    {
+        for (float t = 0; t < seconds && !Screen.Contains(text); t += Engine.FrameTime) Engine.Step();
+        Sees(text);
+    }
+
+    public static void DoesNotSee(string text) { string s = Screen; Assert.False(s.Contains(text), "unexpected \"" + text + "\" on the screen:\n" + s); }
+
     public static HeroScript Hero { get { return HeroScript.instance; } }
 
     public static (int x, int y) HeroCell

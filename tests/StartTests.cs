@@ -16,7 +16,7 @@ public class StartTests
         Play.Wait(0.5f);
         Assert.False(GameControy.instance.LoadBack.activeInHierarchy);
         Assert.True(ConfigData.props.ContainsKey(200));
-        Assert.Contains("UI7/Version: v1.0", Play.Screen);
+        Play.Sees("UI7/Version: v1.0");
         Play.NoErrors();
     }
 
@@ -41,11 +41,11 @@ public class StartTests
         string map = ((TextAsset)Resources.Load("LevelData/level1")).text.Replace("103000\t103000\t103000\t103000\t103000\t100000", "103000\t103000\t100000\t103000\t103000\t100000");
         Play.Start(4, ("Money", 120), ("Daimond", 7), ("DugLv", 2), ("PropsList", "202:3;"), ("UseList", "1:202;"),
             ("TaskStatus", 1), ("TaskTarget", 1), ("TaskTargetMax", 1), ("levelID", 1), ("levelMap", map), ("Version", "1.0"));
-        Assert.Contains("UI3/MoneyNum: 120", Play.Screen);
-        Assert.Contains("UI3/DiamondNum: 7", Play.Screen);
+        Play.Sees("UI3/MoneyNum: 120");
+        Play.Sees("UI3/DiamondNum: 7");
         Assert.Equal(2, GameDataScript.DugLv);
-        Assert.Contains("UI2/1/Num: 3", Play.Screen);
-        Assert.Contains("升级一次能力", Play.Screen);
+        Play.Sees("UI2/1/Num: 3");
+        Play.Sees("升级一次能力");
         Assert.Equal(100000, BattleMap.instance.mapData[18, 8]);
         Assert.True(UIEvent.instance.Upgrade.activeSelf);
         Play.NoErrors();

@@ -151,6 +151,7 @@ namespace UnityEngine
             GameObject src = original is Component oc ? oc.gameObject : (GameObject)original;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject copy = CopyTree(src, map);
+            copy.name = src.name + "(Clone)";
             foreach (KeyValuePair<Object, Object> kv in map.ToList())
                 if (kv.Key is Component c && !(c is Transform)) CopyFields(c, (Component)kv.Value, map);
             if (copy.activeInHierarchy) Activate(copy);
