@@ -1,4 +1,5 @@
 using Xunit;
+using UnityEngine;
 
 /// <summary>BattleMap's position-to-tile conversions, with the worked examples of its comments.</summary>
 public class MapRulesTests
@@ -32,5 +33,27 @@ public class MapRulesTests
         Assert.Equal((18, 17), (xx.x1, xx.x2));
         xx = BattleMap.PositionToCoordinateUpDownXX(1512 + 12);
         Assert.Equal((18, 18), (xx.x1, xx.x2));
+    }
+
+    [Fact]
+    public void TheCornerSpriteAndItsTurnFollowTheWallSides()
+    {
+        UISprite sprite = new UnityEngine.GameObject("tile").AddComponent<UISprite>();
+        BattleMap map = new UnityEngine.GameObject("map").AddComponent<BattleMap>();
+        (bool, bool, bool, bool, string, float)[] cases =
+        {
+            (true, true, true, true, "Conner3", 0), (false, false, false, false, "1001", 0),
+            (true, true, false, false, "Conner1", -90), (false, true, true, false, "Conner1", 0),
+            (false, false, true, true, "Conner1", 90), (true, false, false, true, "Conner1", 180),
+            (true, true, true, false, "Conner2", -90), (false, true, true, true, "Conner2", 0),
+            (true, false, true, true, "Conner2", 90), (true, true, false, true, "Conner2", 180),
+            (true, false, true, false, "1001", 0), (false, false, false, true, "1001", 0),
+        };
+        foreach ((bool left, bool down, bool right, bool up, string name, float turn) in cases)
+        {
+            map.GetMapConnerSpriteName(sprite, left, down, right, up);
+            Assert.Equal(name, sprite.spriteName);
+            Assert.Equal(turn, sprite.transform.rotation.eulerAngles.z);
+        }
     }
 }
