@@ -96,7 +96,7 @@ public static class Program
         StringBuilder sb = new StringBuilder();
         foreach (GameObject go in Walk(Scene.Root))
         {
-            if (go.GetComponentInParentOf<MapItemBox>() || go.GetComponentInParentOf<MonsterOneAI>()) continue;
+            if ((go.GetComponentInParentOf<MapItemBox>() || go.GetComponentInParentOf<MonsterOneAI>()) && !go.GetComponentInParentOf<ShowTips>()) continue;
             UILabel label = go.GetComponent<UILabel>();
             if (label != null && label.enabled && label.text != string.Empty) sb.AppendLine(Path(go) + ": " + label.text);
             UISprite sprite = go.GetComponent<UISprite>();

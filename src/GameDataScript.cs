@@ -557,14 +557,13 @@ public class GameDataScript {
     }
 
     /// <summary>
-    /// Takes the first held prop with no slot. The check uses the prop id as a slot key, so it only
-    /// matches ids 1 to 3, and SynUseList skips props already slotted.
+    /// Takes the first held prop with no slot.
     /// </summary>
     private static bool AddNewPropsToUseList()
     {
         foreach (int currentPropsId in PropsList.Keys)
         {
-            if (!UseList.ContainsKey(currentPropsId))
+            if (!UseList.ContainsValue(currentPropsId))
             {
                 SynUseList(currentPropsId);
                 return true;

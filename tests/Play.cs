@@ -77,5 +77,11 @@ public static class Play
         Wait(0.2f);
     }
 
+    /// <summary>The first object in the scene with a T on it.</summary>
+    public static T Find<T>() where T : Component
+    {
+        return Engine.SceneObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+    }
+
     public static void NoErrors() { Assert.Empty(Engine.Errors.Select(e => e.ToString())); }
 }
