@@ -94,9 +94,9 @@ public class ItemTests
         Play.PutHero(21, 10);
         Play.Click("1");
         BombOne bomb = Play.Find<BombOne>();
-        Play.Wait(2);
+        Play.Wait(2.5f);
         Assert.Equal(21, BattleMap.PositionToCoordinateY(bomb.transform.localPosition.y));
-        Play.Wait(2.1f);
+        Play.Wait(2);
         Assert.Equal("Boom", bomb.GetComponent<Animator>().state);
         Play.Wait(2);
         Assert.False(bomb);
