@@ -215,6 +215,7 @@ public static class Scene
         Clickable(map.gameOverPanelScript.levelModel);
         map.gameOverPanelScript.gameObject.SetActive(false);
         map.bossBlood = Fill(Add<BossBlood>(Go("BossBlood", screen, 0, 500)));
+        map.bossBlood.blood.spriteName = "BossBlood";
         map.bossBlood.gameObject.SetActive(false);
         map.chapterLogShow = Fill(Add<ChapterLogShow>(Go("ChapterLogShow", screen, 0, 100)));
         map.chapterLogShow.gameObject.SetActive(false);

@@ -255,6 +255,8 @@ public class HeroScript : MonoBehaviour {
 		} 
 
 		Dead ();
+		if (BattleMap.instance.gameStop)
+			return;
 		BeAttack ();
 
 		int x_array = BattleMap.PositionToCoordinateX (transform.localPosition.x);
