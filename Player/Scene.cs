@@ -196,11 +196,13 @@ public static class Scene
         // The stamina panel, with the rank list inside it.
         PowerPanel power = Fill(Add<PowerPanel>(Go("PowerPanel", screen)));
         ev.powerPanel = power;
-        for (int i = 0; i < 5; i++) new[] { power.power1, power.power2, power.power3, power.power4, power.power5 }[i].transform.localPosition = new Vector3(-400 + 150 * i, 300, 0);
+        UISprite[] powers = { power.power1, power.power2, power.power3, power.power4, power.power5 };
+        for (int i = 0; i < 5; i++) { powers[i].transform.localPosition = new Vector3(-400 + 150 * i, 300, 0); powers[i].spriteName = "Power"; }
         power.gameObject.SetActive(false);
         GameObject rank = Go("UIRank", power.transform);
         RankValueScript rankValue = Fill(Add<RankValueScript>(rank), "PrefabItem");
         rankValue.PrefabItem = ItemPrefab<RankItemValueScript>("Panel/RankItem");
+        rankValue.PrefabItem.GetComponent<RankItemValueScript>().myRankBg.gameObject.SetActive(false);
 
         // The map's own widgets and panels.
         map.heroScript = hero;
@@ -213,6 +215,8 @@ public static class Scene
         map.heroM = Add<UILabel>(Go("heroM", ui5, 300, 600));
         map.gameOverPanelScript = Fill(Add<GameOver>(Go("GameOver", screen)));
         Clickable(map.gameOverPanelScript.levelModel);
+        foreach (Component c in new Component[] { map.gameOverPanelScript.reach, map.gameOverPanelScript.diamond, map.gameOverPanelScript.god, map.gameOverPanelScript.confirm })
+            c.transform.parent = map.gameOverPanelScript.endLess.transform;
         map.gameOverPanelScript.gameObject.SetActive(false);
         map.bossBlood = Fill(Add<BossBlood>(Go("BossBlood", screen, 0, 500)));
         map.bossBlood.blood.spriteName = "BossBlood";
@@ -247,6 +251,7 @@ public static class Scene
         GameObject bag = Panel<BagValueScript>("UIBag", "PrefabBagItem", "PrefabMineItem");
         BagValueScript bagValue = bag.GetComponent<BagValueScript>();
         bagValue.PrefabBagItem = ItemPrefab<BagItemValueScript>("Panel/BagItem");
+        bagValue.PrefabBagItem.GetComponent<BagItemValueScript>().Selected.gameObject.SetActive(false);
         bagValue.PrefabMineItem = ItemPrefab<MineItemValueScript>("Panel/MineItem");
         foreach (GameObject quick in new[] { bagValue.Quick1, bagValue.Quick2, bagValue.Quick3 }) Fill(Add<BagItemValueScript>(quick));
         foreach (UIButton tag in new[] { bagValue.TagBag, bagValue.TagMine }) Add<UISprite>(tag.gameObject);

@@ -79,8 +79,9 @@ public class StoryScript : MonoBehaviour
 			}
 			else if (ShowType == 2)
 			{
-				// Guide panel 2 opens on the task right after the one that unlocks NPC 5.
-				if (GameDataScript.TaskId == ConfigData.NPC[5].OpenTask + 1 && GameDataScript.TaskStatus == 1)
+				// Guide panel 2 opens on the task right after the one that unlocks NPC 5; entering
+				// endless has already counted for that task, so it may be finished by now.
+				if (GameDataScript.TaskId == ConfigData.NPC[5].OpenTask + 1 && GameDataScript.TaskStatus != 0)
 				{
 					GuideScript.Instance.ShowPanel(2);
 					return true;
