@@ -284,7 +284,11 @@ public static class Scene
         Add<RankScript>(Manager("RankScript")).UIRank = rank;
 
         GameObject trophy = Panel<TrophyValueScript>("UITrophy", "PrefabItem");
-        trophy.GetComponent<TrophyValueScript>().PrefabItem = ItemPrefab<TrophyItemValueScript>("Panel/TrophyItem");
+        TrophyItemValueScript trophyItem = ItemPrefab<TrophyItemValueScript>("Panel/TrophyItem").GetComponent<TrophyItemValueScript>();
+        trophy.GetComponent<TrophyValueScript>().PrefabItem = trophyItem.gameObject;
+        foreach (UISprite star in new[] { trophyItem.star1, trophyItem.star2, trophyItem.star3, trophyItem.star4, trophyItem.star5 }) star.spriteName = "Star";
+        trophyItem.RewardsValue.transform.parent = trophyItem.Rewards.transform;
+        trophyItem.Finish.text = "已完成";
         Add<TrophyScript>(Manager("TrophyScript")).UITrophy = trophy;
 
         GameObject pause = Panel<PauseValueScript>("UIPause");

@@ -32,6 +32,16 @@ public static class Play
         Wait(1);
     }
 
+    /// <summary>A new run on the same save: the scene is built again and the game continued.</summary>
+    public static void Restart()
+    {
+        Engine.Clear();
+        Scene.Build();
+        Wait(0.5f);
+        Click("BeginLoadClick");
+        Wait(1);
+    }
+
     public static void Wait(float seconds) { Engine.Run(seconds); }
 
     public static void Click(string name, int n = 1)
