@@ -38,4 +38,59 @@ public class TaskTests
         Play.Sees("[ffeb04]去找商人[-]");
         Play.NoErrors();
     }
+
+    [Fact]
+    public void FinishingATaskAnnouncesWhatItUnlocksAndSetsTheHintBadges()
+    {
+        Play.Start(5, ("TaskStatus", 2));
+        Play.Click("cunZhang");
+        Play.Sees("ShowTips(Clone)/Label: 钻石 * 10");
+        Assert.Equal(6, GameDataScript.TaskId);
+        Assert.True(UIEvent.instance.EndLess.activeSelf);
+        Assert.True(UIEvent.instance.EndLess.transform.GetChild(2).gameObject.activeSelf);
+        Assert.True(UIEvent.instance.Upgrade.transform.GetChild(2).gameObject.activeSelf);
+        Play.Click("UIStory");
+        foreach (string news in new[] { "冒险家 解锁", "背包 解锁", "飞行 解锁" }) Play.WaitToSee("ChapterLogShow/uiLabel: " + news, 3);
+
+        Play.Start(7, ("TaskStatus", 1), ("TaskTarget", 6), ("TaskTargetMax", 1));
+        Play.Click("girl");
+        Play.Sees("谢谢你来看我！");
+        Assert.Equal(8, GameDataScript.TaskId);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void ATaskWithATargetCellShowsTheArrowEveryThirtySeconds()
+    {
+        Play.Start(5, ("TaskStatus", 1), ("TaskTarget", 301), ("TaskTargetMax", 1));
+        Play.WaitToSee("ChapterLogShow/uiLabel: 我应该去左边看看！", 31);
+        Assert.True(Play.Hero.TargetArrow.activeInHierarchy);
+        Assert.Same(Play.Hero.leftGo.transform, Play.Hero.TargetArrow.transform.parent);
+        Play.Wait(3.1f);
+        Assert.False(Play.Hero.TargetArrow.activeSelf);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void TheChapterChangeLoadsLevelTwoThenRandomTasksFollowOneAnother()
+    {
+        Play.Start(9);
+        Assert.True(UIEvent.instance.Loading.activeSelf);
+        Assert.Contains(ConfigData.Tips.Values, t => t.Description == UIEvent.instance.LoadingTxt.text);
+        Assert.Equal(2, BattleMap.instance.levelID);
+        Assert.Equal("第二章 深渊", GameControy.instance.chapter.text);
+        Assert.Equal(100220, BattleMap.instance.mapData[17, 9]);
+        Play.Wait(1.2f);
+        Assert.False(UIEvent.instance.Loading.activeSelf);
+        Play.Click("UIStory");
+        Play.Wait(0.2f);
+        Assert.InRange(GameDataScript.TaskId, 900, 914);
+        Assert.Equal(9, PlayerPrefs.GetInt("levelMax"));
+
+        Play.Start(903, ("TaskStatus", 2), ("levelMax", 9), ("levelID", 2));
+        Assert.Equal(3, GameDataScript.Daimond);
+        Assert.InRange(GameDataScript.TaskId, 900, 914);
+        Assert.Equal(0, GameDataScript.TaskStatus);
+        Play.NoErrors();
+    }
 }
