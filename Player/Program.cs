@@ -94,8 +94,10 @@ public static class Program
     public static string Show()
     {
         StringBuilder sb = new StringBuilder();
+        HashSet<GameObject> clickable = new HashSet<GameObject>(Clickables());
         foreach (GameObject go in Walk(Scene.Root))
         {
+            int before = sb.Length;
             if ((go.GetComponentInParentOf<MapItemBox>() || go.GetComponentInParentOf<MonsterOneAI>()) && !go.GetComponentInParentOf<ShowTips>()) continue;
             UILabel label = go.GetComponent<UILabel>();
             if (label != null && label.enabled && label.text != string.Empty) sb.AppendLine(Path(go) + ": " + label.text);
@@ -106,6 +108,7 @@ public static class Program
             if (texture != null && texture.enabled) sb.AppendLine(Path(go) + " <" + (texture.mainTexture != null ? texture.mainTexture.name : "") + ">");
             UISlider slider = go.GetComponent<UISlider>();
             if (slider != null) sb.AppendLine(Path(go) + " = " + slider.value.ToString("0.00"));
+            if (sb.Length == before && clickable.Contains(go)) sb.AppendLine(Path(go) + " (click)");
         }
         return sb.ToString();
     }

@@ -100,6 +100,7 @@ public static class Scene
         BattleMap map = Add<BattleMap>(mapGo);
         GameObject background = Go("BackGround", mapGo.transform, 0, 0, 0);
         Add<UISprite>(background).spriteName = "BackGround";
+        background.SetActive(false);
         GameObject village = Go("Village", mapGo.transform, 0, -588, 0);
         GameObject heroGo = Go("Hero", mapGo.transform, 1512, -588, 0);
         HeroScript hero = Add<HeroScript>(heroGo);
@@ -229,6 +230,7 @@ public static class Scene
         map.heroHeart.resurgeLabel.gameObject.SetActive(false);
         ev.resurgeButton = Add<UISprite>(Clickable(Go("resurgeButton", hearts.transform, 500, 0)));
         ev.resurgeButton.spriteName = "Resurge";
+        hearts.SetActive(false);
 
         // One object for each manager script, each holding its panel.
         GameObject Manager(string name) { return Go(name, Root.transform); }
