@@ -9,7 +9,8 @@ public class EndlessTests
     [Fact]
     public void AnEndlessRunFallsThroughMapsSetsARecordAndEndsWithRewards()
     {
-        Play.Start(6, ("TaskStatus", 1), ("TaskTarget", 1), ("TaskTargetMax", 1), ("endLess", 5), ("FristGetProps", "4;5;6;"), ("Money", 10));
+        Play.Start(6, ("TaskStatus", 1), ("TaskTarget", 1), ("TaskTargetMax", 1), ("endLess", 5), ("FristGetProps", "4;5;6;"), ("Money", 10),
+            ("PropsList", "211:1;"), ("UseList", "1:211;"));
         Play.Click("EndLess");
         Play.Sees("PowerPanel/historyLabel: 5");
         Assert.Equal(5, Enumerable.Range(1, 5).Count(i => Play.Screen.Contains("PowerPanel/power" + i)));
@@ -33,6 +34,9 @@ public class EndlessTests
         for (int n = 0; n < 600 && Play.HeroCell.y < 113; n++) Engine.Step();
         Play.Wait(1);
         Assert.Equal(113, Play.HeroCell.y);
+        Play.Click("1");
+        Play.Sees("无尽关卡不能使用！");
+        Assert.Equal(1, GameDataScript.PropsList[211]);
         Assert.Equal(Play.Hero.transform.localPosition.y - 168, Camera.main.transform.localPosition.y, 0);
         int depth = Play.Hero.endLessM, money = GameDataScript.Money;
         Assert.InRange(depth, 190, 199);
