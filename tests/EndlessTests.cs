@@ -10,7 +10,7 @@ public class EndlessTests
     public void AnEndlessRunFallsThroughMapsSetsARecordAndEndsWithRewards()
     {
         Play.Start(6, ("TaskStatus", 1), ("TaskTarget", 1), ("TaskTargetMax", 1), ("endLess", 5), ("FristGetProps", "4;5;6;"), ("Money", 10),
-            ("PropsList", "211:1;"), ("UseList", "1:211;"));
+            ("PropsList", "211:1;219:1;"), ("UseList", "1:211;2:219;"));
         Play.Click("EndLess");
         Play.Sees("PowerPanel/historyLabel: 5");
         Assert.Equal(5, Enumerable.Range(1, 5).Count(i => Play.Screen.Contains("PowerPanel/power" + i)));
@@ -42,8 +42,12 @@ public class EndlessTests
         Assert.InRange(depth, 190, 199);
         Play.Sees("UI5/heroM: " + depth + " M");
         Assert.True(Play.Hero.endLessGold > 0);
+        float bar = UIEvent.instance.endLessFloor.value;
         Play.Wait(20);
-        Assert.InRange(UIEvent.instance.endLessFloor.value, 0.6f, 0.7f);
+        Assert.InRange(bar - UIEvent.instance.endLessFloor.value, 0.2f, 0.3f);
+        float timer = BattleMap.instance.endLessTimerCurrent;
+        Play.Click("2");
+        Assert.Equal(timer + 10, BattleMap.instance.endLessTimerCurrent, 1);
         Play.WaitToSee("GameOver/endLess/reach: " + depth, 70);
         int diamonds = int.Parse(BattleMap.instance.gameOverPanelScript.diamond.text), gold = int.Parse(BattleMap.instance.gameOverPanelScript.god.text);
         Assert.InRange(diamonds, 3, 5);

@@ -121,4 +121,23 @@ public class MoveTests
         Assert.False(BattleMap.instance.mapItemArray[5, 21].transform.GetChild(0).gameObject.activeSelf);
         Play.NoErrors();
     }
+
+    [Fact]
+    public void EachStrokeTakesTheDigUpgradesDamageAndStepsTheIconByTheHealthLeft()
+    {
+        Play.Start(2, ("DugLv", 2));
+        MapItemBox tile = BattleMap.instance.mapItemArray[10, 22];
+        string icons = "";
+        bool over = false;
+        for (int n = 0; n < 3; n++)
+        {
+            Assert.False(over);
+            tile.ReduceSoil(10, 22, out over);
+            icons += tile.uiSprite.spriteName + " ";
+        }
+        Assert.Equal("1043 1045 Conner3 ", icons);
+        Assert.True(over);
+        Assert.Equal(100000, BattleMap.instance.mapData[10, 22]);
+        Assert.Equal(57, Play.Hero.oxygen);
+    }
 }
