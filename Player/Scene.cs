@@ -132,8 +132,10 @@ public static class Scene
             GameObject npc = Clickable(Go(name, npcs.transform, x, 0));
             if (id != 1) Add<UISprite>(Go("Icon", npc.transform)).spriteName = "npc" + id;
             Add<UILabel>(Go("Name", npc.transform, 0, 60));
-            if (id != 1) Add<UISprite>(Go("Hint", npc.transform, 40, 60)).spriteName = "Hint";
-            npc.transform.GetChild(npc.transform.childCount - 1).gameObject.SetActive(id == 1);
+            if (id == 1) return npc;
+            GameObject hint = Go("Hint", npc.transform, 40, 60);
+            Add<UISprite>(hint).spriteName = "Hint";
+            hint.SetActive(false);
             return npc;
         }
 

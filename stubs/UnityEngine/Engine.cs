@@ -182,13 +182,8 @@ namespace UnityEngine
                 cc.transform.parent = go.transform;
                 if (child.gameObject.activeSelf) cc.SetActive(true);
             }
-            if (src.activeSelf) go.SetActiveQuiet();
+            go.activeSelfQuiet = src.activeSelf;
             return go;
-        }
-
-        static void SetActiveQuiet(this GameObject go)
-        {
-            typeof(GameObject).GetField("_activeSelf", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(go, true);
         }
 
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
@@ -200,7 +195,6 @@ namespace UnityEngine
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     object v = f.GetValue(from);
                     if (v is Object o && map.TryGetValue(o, out Object mapped)) v = mapped;
-                    else if (v is Material m) v = m;
                     else if (v is Object[] arr && arr.Any(a => a != null && map.ContainsKey(a)))
                     {
                         Array na = Array.CreateInstance(f.FieldType.GetElementType(), arr.Length);

@@ -54,6 +54,8 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return _activeSelf; } }
+        /// <summary>Sets activeSelf with no lifecycle messages (a clone being assembled).</summary>
+        internal bool activeSelfQuiet { set { _activeSelf = value; } }
         public bool activeInHierarchy
         {
             get
