@@ -9,7 +9,7 @@ public class EndlessTests
     [Fact]
     public void AnEndlessRunFallsThroughMapsSetsARecordAndEndsWithRewards()
     {
-        Play.Start(6, ("TaskStatus", 1), ("TaskTarget", 1), ("TaskTargetMax", 1), ("endLess", 5), ("FristGetProps", "4;5;6;"), ("Money", 10),
+        Play.Start(6, ("TaskStatus", 1), ("TaskTarget", 1), ("TaskTargetMax", 1), ("endLess", 5), Play.NoGuides, ("Money", 10),
             ("PropsList", "211:1;219:1;"), ("UseList", "1:211;2:219;"));
         Play.Click("EndLess");
         Play.Sees("PowerPanel/historyLabel: 5");

@@ -4,8 +4,6 @@ using Xunit;
 /// <summary>Jobs 6, 7 and 8: picking up items, the quick-use slots and the out-of-oxygen tip.</summary>
 public class ItemTests
 {
-    static readonly (string, object) NoGuides = ("FristGetProps", "4;5;");
-
     [Fact]
     public void WalkingOntoItemsCollectsEachKind()
     {
@@ -57,7 +55,7 @@ public class ItemTests
     [Fact]
     public void AQuickSlotUsesOneItemNotTwiceInTwoSecondsAndRefillsFromTheBag()
     {
-        Play.Start(2, ("PropsList", "205:1;203:1;202:1;"), ("UseList", "1:205;2:203;"), NoGuides);
+        Play.Start(2, ("PropsList", "205:1;203:1;202:1;"), ("UseList", "1:205;2:203;"), Play.NoGuides);
         Play.Touch(3, "right");
         Play.Wait(3);
         Play.Sees("UI5/heroBlood [Blood] fill 0.70");
@@ -78,7 +76,7 @@ public class ItemTests
     [Fact]
     public void BombsTntAndTheReturnScrollTakeEffect()
     {
-        Play.Start(2, ("PropsList", "206:1;208:2;211:1;"), ("UseList", "1:206;2:208;3:211;"), NoGuides);
+        Play.Start(2, ("PropsList", "206:1;208:2;211:1;"), ("UseList", "1:206;2:208;3:211;"), Play.NoGuides);
         Play.Wait(1);
         Play.PutHero(12, 9);
         Play.Click("2");
@@ -108,7 +106,7 @@ public class ItemTests
     [Fact]
     public void AtZeroOxygenTheUseTipOffersTheFirstOxygenItemAndUsesItOnAClick()
     {
-        Play.Start(2, ("PropsList", "204:1;203:1;"), NoGuides);
+        Play.Start(2, ("PropsList", "204:1;203:1;"), Play.NoGuides);
         Play.Touch(2, "down");
         Play.Hero.oxygen = 0;
         Play.Wait(0.1f);

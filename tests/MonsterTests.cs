@@ -7,29 +7,22 @@ using Xunit;
 /// <summary>Jobs 10, 11 and 12: monsters, hazards, death, the hearts and revival.</summary>
 public class MonsterTests
 {
-    static readonly (string, object) NoGuides = ("FristGetProps", "4;5;6;");
-
     static MonsterOneAI MonsterAt(int x, int y)
     {
         return Engine.SceneObjects().Select(g => g.GetComponent<MonsterOneAI>()).FirstOrDefault(m => m != null && m.name == x + ":" + y);
     }
 
-    static (int, int) Cell(Component c)
-    {
-        return (BattleMap.PositionToCoordinateX(c.transform.localPosition.x), BattleMap.PositionToCoordinateY(c.transform.localPosition.y));
-    }
-
     [Fact]
     public void AMonsterFallsPatrolsTurnsAndHurtsTheHeroAtMostEveryOneAndAHalfSeconds()
     {
-        Play.Start(2, NoGuides);
+        Play.Start(2, Play.NoGuides);
         MonsterOneAI faller = MonsterAt(1, 9), bat = MonsterAt(6, 15);
         Play.Wait(2);
-        Assert.Equal((1, 14), Cell(faller));
-        Assert.True(Cell(bat).Item1 < 6);
+        Assert.Equal((1, 14), Play.CellOf(faller));
+        Assert.True(Play.CellOf(bat).Item1 < 6);
         Play.Wait(4);
         Assert.True(bat.transform.localPosition.x > BattleMap.SetPosition(3, 15).x);
-        Play.PutHero(Cell(bat).Item1 + 1, 15);
+        Play.PutHero(Play.CellOf(bat).Item1 + 1, 15);
         Play.WaitToSee("UI5/heroBlood [Blood] fill 0.80", 1.6f);
         Play.Wait(1);
         Play.Sees("UI5/heroBlood [Blood] fill 0.80");
@@ -40,7 +33,7 @@ public class MonsterTests
     [Fact]
     public void ABombKillsAMonsterWhichDropsLootGivesItsRewardAndCountsForItsTask()
     {
-        Play.Start(5, ("TaskStatus", 1), ("TaskTarget", 301), ("TaskTargetMax", 1), ("PropsList", "209:1;"), ("UseList", "1:209;"), NoGuides);
+        Play.Start(5, ("TaskStatus", 1), ("TaskTarget", 301), ("TaskTargetMax", 1), ("PropsList", "209:1;"), ("UseList", "1:209;"), Play.NoGuides);
         Play.Wait(1);
         Play.PutHero(12, 15);
         MonsterOneAI bat = MonsterAt(6, 15);
@@ -60,7 +53,7 @@ public class MonsterTests
     [Fact]
     public void TheBossBarFollowsItsHealthAndKillingItIsAVictory()
     {
-        Play.Start(2, ("PropsList", "209:3;"), ("UseList", "1:209;"), NoGuides);
+        Play.Start(2, ("PropsList", "209:3;"), ("UseList", "1:209;"), Play.NoGuides);
         Play.Wait(1);
         Play.PutHero(14, 28);
         Play.Sees("BossBlood/blood [BossBlood]\n");
@@ -80,7 +73,7 @@ public class MonsterTests
     [Fact]
     public void InvincibilityKeepsOffHitsAndBurningHurtsTheMonsterInstead()
     {
-        Play.Start(2, ("PropsList", "213:1;214:1;"), ("UseList", "1:213;2:214;"), NoGuides);
+        Play.Start(2, ("PropsList", "213:1;214:1;"), ("UseList", "1:213;2:214;"), Play.NoGuides);
         Play.Wait(1);
         MonsterOneAI bat = MonsterAt(6, 15);
         Play.PutHero(12, 15);
@@ -89,7 +82,7 @@ public class MonsterTests
         Play.Wait(4);
         Play.Sees("UI5/heroBlood [Blood]\n");
         Play.Click("2");
-        Play.PutHero(Cell(bat).Item1 + 1, 15);
+        Play.PutHero(Play.CellOf(bat).Item1 + 1, 15);
         for (int n = 0; n < 150 && bat; n++) Engine.Step();
         Assert.False(bat);
         Play.Sees("UI5/heroBlood [Blood]\n");
@@ -99,7 +92,7 @@ public class MonsterTests
     [Fact]
     public void AMineWaitsForAMonster()
     {
-        Play.Start(2, ("PropsList", "207:1;"), ("UseList", "1:207;"), NoGuides);
+        Play.Start(2, ("PropsList", "207:1;"), ("UseList", "1:207;"), Play.NoGuides);
         Play.Wait(1);
         MonsterOneAI bat = MonsterAt(6, 15);
         Play.PutHero(4, 15);
@@ -116,7 +109,7 @@ public class MonsterTests
     [Fact]
     public void HazardsHurtAlwaysOrWhileTheirEffectPlays()
     {
-        Play.Start(2, NoGuides);
+        Play.Start(2, Play.NoGuides);
         Play.PutHero(17, 18);
         Play.WaitToSee("UI5/heroBlood [Blood] fill 0.80", 1.6f);
         Play.PutHero(14, 18);
@@ -137,7 +130,7 @@ public class MonsterTests
     [Fact]
     public void DeathShowsTheGameOverPanelThenSpendsAHeartOrWaitsForOne()
     {
-        Play.Start(2, NoGuides);
+        Play.Start(2, Play.NoGuides);
         Play.PutHero(17, 18);
         Play.WaitToSee("GameOver/gameOverType [Gameover]", 20);
         Assert.Equal("Die", Play.Hero.animator.state);
@@ -152,7 +145,7 @@ public class MonsterTests
         Play.Sees("UI5/heroM: 0 M");
 
         DateTime now = DateTime.Now;
-        Play.Start(2, NoGuides, ("HeartNum", 0), ("HeartYear", now.Year), ("HeartMonth", now.Month), ("HeartDay", now.Day),
+        Play.Start(2, Play.NoGuides, ("HeartNum", 0), ("HeartYear", now.Year), ("HeartMonth", now.Month), ("HeartDay", now.Day),
             ("HeartHour", now.Hour), ("HeartMinute", now.Minute), ("HeartSecond", now.Second));
         Play.PutHero(17, 18);
         Play.WaitToSee("GameOver/gameOverType [Gameover]", 20);

@@ -70,13 +70,16 @@ public static class Play
 
     public static HeroScript Hero { get { return HeroScript.instance; } }
 
-    public static (int x, int y) HeroCell
+    /// <summary>A save entry that marks the hurt, no-oxygen and death guides as already seen.</summary>
+    public static readonly (string, object) NoGuides = ("FristGetProps", "4;5;6;");
+
+    public static (int x, int y) HeroCell { get { return CellOf(Hero); } }
+
+    /// <summary>The map cell an object stands on.</summary>
+    public static (int x, int y) CellOf(Component c)
     {
-        get
-        {
-            Vector3 p = Hero.transform.localPosition;
-            return (BattleMap.PositionToCoordinateX(p.x), BattleMap.PositionToCoordinateY(p.y));
-        }
+        Vector3 p = c.transform.localPosition;
+        return (BattleMap.PositionToCoordinateX(p.x), BattleMap.PositionToCoordinateY(p.y));
     }
 
     /// <summary>Puts the hero on a cell, as if he had walked there, and lets the map window follow.</summary>

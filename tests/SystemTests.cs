@@ -114,7 +114,7 @@ public class SystemTests
     [Fact]
     public void EachActionPlaysItsSoundUnlessSoundIsOff()
     {
-        Play.Start(2, ("FristGetProps", "4;5;6;"));
+        Play.Start(2, Play.NoGuides);
         AudioSource source = AudioManager.instance.audioSource;
         Play.Touch(0.3f, "left");
         Assert.Equal("walk", source.clip.name);

@@ -8,7 +8,7 @@ public class TrophyTests
     [Fact]
     public void ReachingATierAnnouncesItAndTheGirlPaysItsDiamonds()
     {
-        Play.Start(8, ("FristGetProps", "4;5;6;"));
+        Play.Start(8, Play.NoGuides);
         Play.Touch(2, "down");
         Assert.Equal(1, GameDataScript.TrophyCurrentValue[TrophyScript.DUG_SOIL]);
         Play.Touch(0.5f, "right");
