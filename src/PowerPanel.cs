@@ -103,6 +103,9 @@ public class PowerPanel : MonoBehaviour
                 // which gives 1 point.
                 flytime = (now.Hour - hour) * 3600 + (now.Minute - minute) * 60 + (now.Second - second);
                 flytime /= 3600;
+                // The saved hour moves on by the hours turned into points, so the leftover minutes
+                // and seconds still count toward the next point.
+                PlayerPrefs.SetInt("Hour", hour + flytime);
             }
 
             if (flytime > 0)
@@ -114,9 +117,6 @@ public class PowerPanel : MonoBehaviour
                 PlayerPrefs.SetInt("Year", now.Year);
                 PlayerPrefs.SetInt("Month", now.Month);
                 PlayerPrefs.SetInt("Day", now.Day);
-                // Only the date and hour are saved, so the leftover minutes and seconds still
-                // count toward the next point.
-                PlayerPrefs.SetInt("Hour", now.Hour);
             }
 
         }

@@ -66,13 +66,15 @@ public class EndlessTests
     [Fact]
     public void StaminaRefillsOneAnHourAndEnteringWithNoneIsRefused()
     {
-        DateTime then = DateTime.Now.AddHours(-2).AddMinutes(-10);
+        // 2 h 10 min before now, written field by field as the panel reads them (hour - 3, minute + 50),
+        // so the same day and the minute carry hold at any time of day.
+        DateTime now = DateTime.Now;
         Play.Start(7);
         PlayerPrefs.SetInt("power", 2);
-        foreach ((string key, int value) in new[] { ("Year", then.Year), ("Month", then.Month), ("Day", then.Day), ("Hour", then.Hour), ("Minute", then.Minute), ("Second", then.Second) })
+        foreach ((string key, int value) in new[] { ("Year", now.Year), ("Month", now.Month), ("Day", now.Day), ("Hour", now.Hour - 3), ("Minute", now.Minute + 50), ("Second", now.Second) })
             PlayerPrefs.SetInt(key, value);
         Play.Click("EndLess");
-        Assert.Equal(then.Day == DateTime.Now.Day ? 4 : 5, PlayerPrefs.GetInt("power"));
+        Assert.Equal(4, PlayerPrefs.GetInt("power"));
         Play.Click("closeButton");
         PlayerPrefs.SetInt("power", 0);
         Play.Click("EndLess");

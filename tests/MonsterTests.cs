@@ -167,14 +167,14 @@ public class MonsterTests
     [Fact]
     public void HeartsRefillOnePerHalfHourFromTheSavedTime()
     {
-        DateTime then = DateTime.Now.AddSeconds(-2000);
-        Play.Start(2, ("HeartNum", 2), ("HeartYear", then.Year), ("HeartMonth", then.Month), ("HeartDay", then.Day),
-            ("HeartHour", then.Hour), ("HeartMinute", then.Minute), ("HeartSecond", then.Second));
+        // 2000 s and 5500 s before now, in the seconds field, so no day or month change decides.
+        DateTime now = DateTime.Now;
+        Play.Start(2, ("HeartNum", 2), ("HeartYear", now.Year), ("HeartMonth", now.Month), ("HeartDay", now.Day),
+            ("HeartHour", now.Hour), ("HeartMinute", now.Minute), ("HeartSecond", now.Second - 2000));
         Assert.Equal(3, PlayerPrefs.GetInt("HeartNum"));
         Assert.Equal(new float[] { 1, 1, 1, 0, 0 }, BattleMap.instance.heroHeart.heart.Select(h => h.fillAmount));
-        then = DateTime.Now.AddSeconds(-5500);
-        Play.Start(2, ("HeartNum", 2), ("HeartYear", then.Year), ("HeartMonth", then.Month), ("HeartDay", then.Day),
-            ("HeartHour", then.Hour), ("HeartMinute", then.Minute), ("HeartSecond", then.Second));
+        Play.Start(2, ("HeartNum", 2), ("HeartYear", now.Year), ("HeartMonth", now.Month), ("HeartDay", now.Day),
+            ("HeartHour", now.Hour), ("HeartMinute", now.Minute), ("HeartSecond", now.Second - 5500));
         Assert.Equal(5, PlayerPrefs.GetInt("HeartNum"));
     }
 
