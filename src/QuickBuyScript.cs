@@ -91,7 +91,7 @@ public class QuickBuyScript : MonoBehaviour
                     GameDataScript.SetDaimond(GameDataScript.Daimond - ConfigData.props[currentQuickBuyId].QuickBuyNum);
                     AnalyseScript.Instance.Buy(currentQuickBuyId, 1, ConfigData.props[currentQuickBuyId].QuickBuyNum);
                     GameDataScript.BagPropsAdd(currentQuickBuyId, 1);
-                    if (!GameDataScript.UseList.ContainsKey(currentQuickBuyId))
+                    if (!GameDataScript.UseList.ContainsValue(currentQuickBuyId))
                     {
                         if (ConfigData.props[currentQuickBuyId].SubType == 1)
                         {

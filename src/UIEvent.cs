@@ -465,8 +465,9 @@ public class UIEvent : MonoBehaviour
 
 
 
-            // One unit is taken from the bag, and the attack fires only if that succeeds.
-            if (GameDataScript.BagPropsUse(Id, 1))
+            // Nothing is taken while the cooldown runs; otherwise one unit is taken from the bag,
+            // and the attack fires only if that succeeds.
+            if (HeroScript.instance.propsCD_temp <= 0 && GameDataScript.BagPropsUse(Id, 1))
             {
                 HeroScript.instance.AttackByProps(Id);
             }

@@ -106,11 +106,18 @@ public class ItemTests
     [Fact]
     public void AtZeroOxygenTheUseTipOffersTheFirstOxygenItemAndUsesItOnAClick()
     {
-        Play.Start(2, ("PropsList", "204:1;203:1;"), Play.NoGuides);
+        Play.Start(2, ("PropsList", "205:1;204:1;203:1;"), ("UseList", "1:205;"), Play.NoGuides);
         Play.Touch(2, "down");
         Play.Hero.oxygen = 0;
         Play.Wait(0.1f);
         Play.Sees("UseTipsPanel/Icon [203]");
+        Play.Click("1");
+        Play.Click("UseTipsPanel");
+        Assert.Equal(1, GameDataScript.PropsList[203]);
+        Play.Hero.oxygen = 1;
+        Play.Wait(2);
+        Play.Hero.oxygen = 0;
+        Play.Wait(0.1f);
         Play.Click("UseTipsPanel");
         Play.Wait(0.1f);
         Assert.Equal(60, Play.Hero.oxygen);

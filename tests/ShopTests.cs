@@ -129,7 +129,7 @@ public class ShopTests
     [Fact]
     public void QuickBuyOffersWhatTheSituationNeedsAndSellsItForDiamonds()
     {
-        Play.Start(2, ("FristGetProps", "4;5;6;202;211;"), ("Daimond", 5));
+        Play.Start(2, ("FristGetProps", "4;5;6;202;211;"), ("Daimond", 8));
         Play.PutHero(18, 9);
         Play.Hero.oxygen = 10;
         Play.Wait(12.2f);
@@ -139,7 +139,7 @@ public class ShopTests
         Play.Wait(8);
         Assert.Equal(new Vector3(1100, 200, 0), offer.transform.localPosition);
         Play.Click("Item");
-        Assert.Equal(3, GameDataScript.Daimond);
+        Assert.Equal(6, GameDataScript.Daimond);
         Assert.Equal(1, GameDataScript.PropsList[202]);
         Assert.Equal(202, GameDataScript.UseList[1]);
         Play.Sees("快速购买成功!");
@@ -147,6 +147,9 @@ public class ShopTests
         GameDataScript.SetTaskStatus(2);
         Play.Wait(12.2f);
         Play.Sees("QuickBuy/Item/Icon [211]");
+        Play.Click("Item");
+        Assert.Equal(202, GameDataScript.UseList[1]);
+        Assert.Equal(211, GameDataScript.UseList[2]);
         Play.NoErrors();
     }
 }
