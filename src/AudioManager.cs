@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the game's sound effects through one AudioSource; AudioClose silences it until AudioOpen.
+/// Plays the game's sound effects through one AudioSource, the short ones over the running clip;
+/// AudioClose silences it until AudioOpen.
 /// </summary>
 public class AudioManager : MonoBehaviour
 {
@@ -35,9 +36,18 @@ public class AudioManager : MonoBehaviour
 	public void PlayDug2() { Play(dug2); }
 	public void PlayIdle() { Play(idle); }
 	public void PlayFly() { Play(fly); }
-	public void PlayBomb() { Play(bomb); }
-	public void PlayPickUpVoise() { Play(pickUp); }
-	public void PlayHurtVoise() { Play(hurt); }
+	public void PlayBomb() { PlayOneShot(bomb); }
+	public void PlayPickUpVoise() { PlayOneShot(pickUp); }
+	public void PlayHurtVoise() { PlayOneShot(hurt); }
+
+	/// <summary>
+	/// A short sound played over the running clip, which goes on.
+	/// </summary>
+	void PlayOneShot(AudioClip clip)
+	{
+		if (audioOn)
+			audioSource.PlayOneShot(clip);
+	}
 
 	public void AudioOpen()
 	{

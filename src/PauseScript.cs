@@ -74,8 +74,8 @@ public class PauseScript : MonoBehaviour
 
     private void OnClickLoadGame(GameObject go)
     {
-        HidePanel();
         BattleMap.instance.FirstBeginLevelGame();
+        HidePanel();
     }
 
     /// <summary>

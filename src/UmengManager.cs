@@ -4,7 +4,6 @@ using UnityEngine;
 /// Persists across scenes and reports session start, pause, resume and quit to Umeng Analytics.
 /// </summary>
 public class UmengManager : MonoBehaviour {
-    private bool isPause = true;
 
 	void Start ()
     {
@@ -13,10 +12,9 @@ public class UmengManager : MonoBehaviour {
 	}
 
  /// <summary>
- /// Unity's pause flag is ignored, so calls alternate: the first reports a pause, the next a
- /// resume.
+ /// Unity's pause flag picks the report: true a pause, false a resume.
  /// </summary>
- private void OnApplicationPause( )
+ private void OnApplicationPause(bool isPause)
 {
     if ( isPause )
      {
@@ -26,7 +24,6 @@ public class UmengManager : MonoBehaviour {
      {
           Umeng.Analytics.onResume( Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId );
       }
-     isPause = !isPause;
  }
  private void OnApplicationQuit( )
 {

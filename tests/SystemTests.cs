@@ -20,13 +20,15 @@ public class SystemTests
         Assert.Equal(1, GameDataScript.TaskId);
         Assert.NotNull(TaskScript.Instance.GetComponent<PlayStory>());
 
-        Play.Start(2, ("Money", 50), ("Story", 1));
+        Play.Start(2, ("Money", 50), ("Story", 1), ("PropsList", "202:2;"), ("UseList", "1:202;"));
         Play.Touch(2, "down");
         Play.Touch(0.5f, "left");
         Assert.Equal(51, GameDataScript.Money);
+        Play.Click("1");
         Play.Click("close");
         Play.Click("LoadGame");
         Assert.Equal(50, GameDataScript.Money);
+        Play.Sees("UI2/1/Num: 2");
         Assert.Equal((18, 7), Play.HeroCell);
         Assert.Equal(103000, BattleMap.instance.mapData[18, 8]);
 
@@ -123,12 +125,16 @@ public class SystemTests
         Play.Wait(1);
         Play.Touch(0.3f, "down");
         Assert.Equal("dug", source.clip.name);
+        Play.PutHero(10, 9);
+        Play.Touch(0.4f, "left");
+        Assert.Contains("pickUp (one shot)", source.played);
+        Assert.Equal("walk", source.clip.name);
         Play.Click("close");
         Play.Click("EndLessGuide");
         Play.Click("Close");
-        int played = source.playCount;
+        int played = source.played.Count;
         Play.Touch(0.5f, "left");
-        Assert.Equal(played, source.playCount);
+        Assert.Equal(played, source.played.Count);
         Assert.False(source.isPlaying);
         Play.Click("close");
         Play.Click("MainGuide");
@@ -144,9 +150,9 @@ public class SystemTests
     {
         Play.Start(2);
         Assert.Equal(new[] { "start app key App Store", "log True", "resume app key App Store" }, Umeng.Analytics.Events.Take(3));
-        Program.Command(new[] { "pause" });
         Program.Command(new[] { "resume" });
-        Assert.Equal(new[] { "pause", "resume app key App Store" }, Umeng.Analytics.Events.Skip(3).Take(2));
+        Program.Command(new[] { "pause" });
+        Assert.Equal(new[] { "resume app key App Store", "pause" }, Umeng.Analytics.Events.Skip(3).Take(2));
         Play.Click("cunZhang");
         Assert.Contains("event accept_task", Umeng.Analytics.Events);
         Program.Command(new[] { "gui", "StartLevel" });

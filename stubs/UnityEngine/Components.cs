@@ -148,9 +148,12 @@ namespace UnityEngine
         public AudioClip clip;
         public bool mute;
         public bool isPlaying { get; private set; }
-        public int playCount;
-        public void Play() { isPlaying = true; playCount++; }
+        /// <summary>Host extra: one line for each clip started, as logged.</summary>
+        public readonly List<string> played = new List<string>();
+        public void Play() { isPlaying = true; Report(clip.name); }
+        public void PlayOneShot(AudioClip clip) { Report(clip.name + " (one shot)"); }
         public void Stop() { isPlaying = false; }
+        void Report(string line) { played.Add(line); Debug.Log("audio: " + line); }
     }
 
     public class TextAsset : Object
