@@ -229,6 +229,7 @@ public static class Scene
         GameObject hearts = Go("HeroHeart", screen, 0, 400);
         map.heroHeart = Fill(Add<HeroHeart>(hearts));
         map.heroHeart.heart = Enumerable.Range(1, 5).Select(i => Add<UISprite>(Go("heart" + i, hearts.transform, i * 80, 0))).ToArray();
+        foreach (UISprite heart in map.heroHeart.heart) heart.spriteName = "Heart";
         map.heroHeart.resurgeLabel.gameObject.SetActive(false);
         ev.resurgeButton = Add<UISprite>(Clickable(Go("resurgeButton", hearts.transform, 500, 0)));
         ev.resurgeButton.spriteName = "Resurge";

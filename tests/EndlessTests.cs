@@ -18,7 +18,7 @@ public class EndlessTests
         Assert.Equal(4, PlayerPrefs.GetInt("power"));
         Assert.Equal(2, GameDataScript.TaskStatus);
         Assert.Equal(GameType.EndlessMode, BattleMap.instance.gameType);
-        Assert.True(GuideScript.Instance.UIGuide.activeSelf);
+        Play.Sees("UIGuide/MainGuide <EndlessMode>");
         Assert.Equal((8, 14), Play.HeroCell);
         Assert.False(BattleMap.instance.villageObject.activeSelf);
         Assert.Equal(-1, BattleMap.instance.mapData[8, 19]);

@@ -45,7 +45,7 @@ public class ItemTests
         Play.PutHero(18, 12);
         Play.Touch(0.4f, "left");
         Assert.Equal(1, GameDataScript.PropsList[206]);
-        Assert.True(GuideScript.Instance.UIGuide.activeSelf);
+        Play.Sees("UIGuide/MainGuide <BombShow>");
         Assert.True(BattleMap.instance.gameStop);
         Play.Click("Close");
         Assert.False(BattleMap.instance.gameStop);

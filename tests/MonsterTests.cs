@@ -64,7 +64,10 @@ public class MonsterTests
         Play.WaitToSee("BossBlood/blood [BossBlood] fill 0.33", 3);
         Play.Wait(1);
         Play.Click("1");
-        Play.Wait(5);
+        Play.WaitToSee("BossBlood/blood [BossBlood] fill 0.00", 3);
+        Play.Wait(1);
+        Play.Sees("BossBlood/blood [BossBlood] fill 0.00");
+        Play.Wait(4);
         Assert.Equal(GameSate.victory, BattleMap.instance.gameState);
         Assert.True(BattleMap.instance.gamePlaying);
         Play.NoErrors();
@@ -137,8 +140,8 @@ public class MonsterTests
         Play.Click("levelModel");
         Play.Wait(0.5f);
         Assert.Equal((18, 7), Play.HeroCell);
-        Assert.True(GuideScript.Instance.UIGuide.activeSelf);
-        Assert.Equal(0, BattleMap.instance.heroHeart.heart[4].fillAmount);
+        Play.Sees("UIGuide/MainGuide <DeathShow>");
+        Play.Sees("HeroHeart/heart4 [Heart]\nHeroHeart/heart5 [Heart] fill 0.00");
         Play.Click("Close");
         Play.Wait(3);
         Play.Sees("UI5/heroBlood [Blood]\n");

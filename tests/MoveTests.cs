@@ -26,7 +26,7 @@ public class MoveTests
         Play.Touch(3, "right");
         Play.Wait(3);
         Assert.Equal((21, 21), Play.HeroCell);
-        Assert.True(GuideScript.Instance.UIGuide.activeSelf);
+        Play.Sees("UIGuide/MainGuide <HurtShow>");
         Play.Click("Close");
         Play.Sees("UI5/heroM: 14 M");
         Play.Sees("UI5/heroBlood [Blood] fill 0.70");
@@ -55,7 +55,7 @@ public class MoveTests
         Assert.Equal(100000, BattleMap.instance.mapData[19, 10]);
         Play.Hero.oxygen = 0;
         Play.Wait(0.1f);
-        Assert.True(GuideScript.Instance.UIGuide.activeSelf);
+        Play.Sees("UIGuide/MainGuide <PowerreplyShow>");
         Play.Click("Close");
         Play.Touch(2, "left", "down");
         Assert.Equal('1', Tile(17, 10));

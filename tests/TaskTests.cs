@@ -14,7 +14,7 @@ public class TaskTests
         Play.Sees("地下有铜矿，挖两块回来吧。");
         Play.Click("UIStory");
         Play.Click("UIStory");
-        Assert.True(GuideScript.Instance.UIGuide.activeSelf);
+        Play.Sees("UIGuide/MainGuide <WalkShow>");
         Play.Click("Close");
         Play.Wait(0.2f);
         Play.Sees("挖到2块铜矿(0/2)");

@@ -178,6 +178,7 @@ namespace UnityEngine
         {
             if (assets.TryGetValue(path, out Object o)) return o;
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
+            if (File.Exists(Path.ChangeExtension(file, ".png"))) return new Texture2D { name = Path.GetFileName(path) };
             return File.Exists(file) ? new TextAsset(File.ReadAllText(file)) { name = path } : null;
         }
     }
