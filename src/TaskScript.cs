@@ -318,6 +318,9 @@ public class TaskScript : MonoBehaviour
 				InitTaskParam(nextTaskCfg);
 			}
 			StoryScript.Instance.ShowPanel(TaskCfg.DeliveryDialogueBegin, TaskCfg.DeliveryDialogueEnd);	
+			// With no delivery dialogue no closing dialogue checks the next task, so it is checked here.
+			if (TaskCfg.DeliveryDialogueBegin <= 0 || TaskCfg.DeliveryDialogueEnd <= 0)
+				UpdataView();
 			// The id that was just completed is passed in, so only NPCs unlocked by this task
 			// announce themselves.
 			UnLockNpcShow(CurrentTid);

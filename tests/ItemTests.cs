@@ -20,7 +20,6 @@ public class ItemTests
         Assert.Equal(2, GameDataScript.MineList[220]);
         Assert.Equal(1, GameDataScript.MineList[221]);
         Assert.Equal(1, GameDataScript.MineList[222]);
-        Assert.Equal(2, GameDataScript.TaskStatus);
         Assert.Equal(2, GameDataScript.PropsList[202]);
         Play.Sees("UI2/1/Icon [202]");
         Play.Sees("UI2/1/Num: 2");
@@ -29,6 +28,10 @@ public class ItemTests
         Assert.False(spring.enabled);
         Play.Wait(10);
         Assert.True(spring.enabled);
+        Play.PutHero(3, 19);
+        Play.Touch(0.4f, "right");
+        Play.Sees("ShowTips(Clone)/Label: 失踪的矿工");
+        Assert.Equal(2, GameDataScript.TaskStatus);
         Play.NoErrors();
     }
 

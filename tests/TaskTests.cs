@@ -83,14 +83,19 @@ public class TaskTests
         Play.Wait(1.2f);
         Assert.False(UIEvent.instance.Loading.activeSelf);
         Play.Click("UIStory");
-        Play.Wait(0.2f);
+        Play.Wait(0.3f);
         Assert.InRange(GameDataScript.TaskId, 900, 914);
         Assert.Equal(9, PlayerPrefs.GetInt("levelMax"));
+        Assert.Equal(1, GameDataScript.TaskStatus);
+        Play.Sees("UI6/UITask/TaskDec: [ffeb04]" + ConfigData.Task[GameDataScript.TaskId].Description);
 
         Play.Start(903, ("TaskStatus", 2), ("levelMax", 9), ("levelID", 2));
         Assert.Equal(3, GameDataScript.Daimond);
-        Assert.InRange(GameDataScript.TaskId, 900, 914);
-        Assert.Equal(0, GameDataScript.TaskStatus);
+        Assert.Equal(905, GameDataScript.TaskId);
+        Assert.Equal(1, GameDataScript.TaskStatus);
+        Play.PutHero(18, 12);
+        Play.Touch(0.4f, "left");
+        Play.Sees("UI6/UITask/TaskDec: [ffeb04]挖到2颗宝石(1/2)[-]");
         Play.NoErrors();
     }
 }
