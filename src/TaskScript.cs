@@ -318,8 +318,8 @@ public class TaskScript : MonoBehaviour
 				InitTaskParam(nextTaskCfg);
 			}
 			StoryScript.Instance.ShowPanel(TaskCfg.DeliveryDialogueBegin, TaskCfg.DeliveryDialogueEnd);	
-			// With no delivery dialogue no closing dialogue checks the next task, so it is checked here.
-			if (TaskCfg.DeliveryDialogueBegin <= 0 || TaskCfg.DeliveryDialogueEnd <= 0)
+			// When no delivery dialogue opened, none will close to check the next task, so it is checked here.
+			if (!StoryScript.Instance.UIStory.activeSelf)
 				UpdataView();
 			// The id that was just completed is passed in, so only NPCs unlocked by this task
 			// announce themselves.
