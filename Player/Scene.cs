@@ -267,6 +267,7 @@ public static class Scene
         GameObject grow = Panel<GrowValueScript>("UIGrow", "PrefabGrowItem");
         GrowValueScript growValue = grow.GetComponent<GrowValueScript>();
         growValue.PrefabGrowItem = ItemPrefab<GrowItemScript>("Panel/GrowItem");
+        growValue.PrefabGrowItem.GetComponent<GrowItemScript>().Selected.spriteName = "Selected";
         Add<UILabel>(Go("Label", growValue.Upgrad.transform));
         Clickable(growValue.Recharge);
         growValue.Upgrad.transform.parent = growValue.CanUpgrade.transform;

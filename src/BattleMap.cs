@@ -495,13 +495,14 @@ public class BattleMap : MonoBehaviour
 						TextAsset txt = Resources.Load("LevelData/"+level.name) as TextAsset;
 						LevelString = txt.text;
 						
-						GameDataScript.SetVersion(PlayerPrefs.GetString("Version", Application.version));
+						GameDataScript.SetVersion(Application.version);
 					}
 				}
 				else
 				{
 					Debug.Log("error current mapId not the task cfg mapId");
-					level = ConfigData.level[ConfigData.Task[GameDataScript.TaskId].LevelID];
+					levelID = ConfigData.Task[GameDataScript.TaskId].LevelID;
+					level = ConfigData.level[levelID];
 					TextAsset txt = Resources.Load("LevelData/"+level.name) as TextAsset;
 					LevelString = txt.text;
 				}
@@ -691,9 +692,12 @@ public class BattleMap : MonoBehaviour
 			for (int j = 0; j < map_height; j++) 
 			{
 				if(mapItemArray[i,j] != null)
-				Destroy(mapItemArray[i,j]);
+				Destroy(mapItemArray[i,j].gameObject);
 			}
 		}
+		// The tiles and the goods under them are gone, so LoadMap must not reuse them.
+		cacheMapObject.Clear();
+		cacheGoodsObject.Clear();
 		gamePlaying = false;
 	}
 	

@@ -71,10 +71,10 @@ public class BombThree : MonoBehaviour {
 			// Atan2(x, y) measures from the up axis, negated so the sprite's top points along v;
 			// 57.29578 converts radians to degrees.
 			transform.localRotation=Quaternion.Euler(new Vector3(0,0,-Mathf.Atan2(v.x, v.y) * 57.29578f));
-			// Step of 10 units per frame, not scaled by deltaTime, so speed depends on frame rate.
-			transform.localPosition=Vector3.MoveTowards(transform.localPosition, targetTransform.localPosition, 10);
-			// The 20-unit radius is larger than the 10-unit step, so arrival is always detected
-			// instead of overshooting.
+			// Moves currentUpDownSpeed units per second, as the other bombs fall.
+			transform.localPosition=Vector3.MoveTowards(transform.localPosition, targetTransform.localPosition, currentUpDownSpeed*Time.deltaTime);
+			// MoveTowards stops at the target, so arrival within the 20-unit radius is always
+			// detected instead of overshooting.
 			if(Vector3.Distance(transform.localPosition, targetTransform.localPosition)<=20)
 			{
 				beginBomb=false;
@@ -85,7 +85,7 @@ public class BombThree : MonoBehaviour {
 		{
 			Vector3 v=targetPosition-transform.localPosition;
 			transform.localRotation=Quaternion.Euler(new Vector3(0,0,-Mathf.Atan2(v.x, v.y) * 57.29578f));
-			transform.localPosition=Vector3.MoveTowards(transform.localPosition, targetPosition, 10);
+			transform.localPosition=Vector3.MoveTowards(transform.localPosition, targetPosition, currentUpDownSpeed*Time.deltaTime);
 			if(Vector3.Distance(transform.localPosition, targetPosition)<=20)
 			{
 				beginBomb=false;

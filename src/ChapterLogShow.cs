@@ -39,9 +39,8 @@ public class ChapterLogShow : MonoBehaviour
 		EsureQueueInit();
 		
 		queue.Enqueue(spriteName);
-		// Unlike texts, this does not check beginShow, so an item added while the last one is
-		// sliding out starts at once.
-		if(queue.Count+labelQueue.Count==1)
+		// As with texts, an item added while another is showing waits for that pass to finish.
+		if(queue.Count+labelQueue.Count==1 && !beginShow)
 		{
 			DoOnceShow();
 		}

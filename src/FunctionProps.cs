@@ -35,15 +35,10 @@ public class FunctionProps : MonoBehaviour {
 
 	 void OnTriggerEnter (Collider collider)
 	{
-        // While cooling down, contacts are ignored; any contact after that restarts the timer,
-        // even one from a non-hero collider.
+        // While cooling down, contacts are ignored; only a pickup by the hero restarts the timer.
         if(tempCD < props.Para1)
         {
             return;
-        }
-        else
-        {
-            tempCD = 0;
         }
 
 		if (collider.gameObject.name == "Hero")
@@ -55,6 +50,7 @@ public class FunctionProps : MonoBehaviour {
                 go.transform.localPosition = Vector3.zero;
 				go.AddComponent<ShowTips>().SetData(props.Name);
 				sprite.enabled = false;		
+				tempCD = 0;
             }
             else
             {

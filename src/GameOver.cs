@@ -43,7 +43,7 @@ public class GameOver : MonoBehaviour {
         if (BattleMap.instance.gameType == GameType.EndlessMode)
         {
             // Uses the nearest table row at or below the depth reached, down to 50. With no such
-            // row the rewards collected during the run stay as they are.
+            // row the pickups collected during the run, already in the wallet, are shown as they are.
             for (int i = HeroScript.instance.endLessM; i >= 50; i--)
             {
                 if (ConfigData.endlessProduce.ContainsKey(i))
@@ -53,13 +53,13 @@ public class GameOver : MonoBehaviour {
                     // 1.
                     HeroScript.instance.endLessDiamond = Random.Range(endlessProduce.DiamondsMin, endlessProduce.DiamondsMax);
                     HeroScript.instance.endLessGold = Random.Range(endlessProduce.GoldMin, endlessProduce.GoldMax);
+                    // Rewards go into the saved wallet here, on top of the pickups already added
+                    // during the run.
+                    GameDataScript.BagPropsAdd(201, HeroScript.instance.endLessDiamond);
+                    GameDataScript.BagPropsAdd(200, HeroScript.instance.endLessGold);
                     break;
                 }
             }
-            // Rewards go into the saved wallet here, on top of the pickups already added during
-            // the run.
-            GameDataScript.BagPropsAdd(201, HeroScript.instance.endLessDiamond);
-            GameDataScript.BagPropsAdd(200, HeroScript.instance.endLessGold);
 
             endLess.gameObject.SetActive(true);
             // In endless mode only the confirm button closes the screen; in level mode only the

@@ -510,9 +510,9 @@ public class GrowScript : MonoBehaviour
 		}
 
 						
-        // Hides the previous row's highlight; the new row's highlight was already switched on
-        // above.
-        if (m_Selected != null && m_Selected.gameObject.activeInHierarchy)
+        // Hides the previous row's highlight, unless it is this row; the new row's highlight was
+        // already switched on above.
+        if (m_Selected != null && m_Selected != gi.Selected && m_Selected.gameObject.activeInHierarchy)
         {
             m_Selected.gameObject.SetActive(false);
         }

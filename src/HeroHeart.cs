@@ -196,7 +196,8 @@ public class HeroHeart : MonoBehaviour
             DateTime date = DateTime.Now;
             int curDeltaSecond = (date.Day - lastDay) * 24 * 3600 + (date.Hour - lastHour) * 3600 + (date.Minute - lastMinute) * 60 + (date.Second - lastSecond); 
 
-            if (curDeltaSecond > recoverTime)
+            // A negative gap means the month or year turned; Init counts those.
+            if (curDeltaSecond > recoverTime || curDeltaSecond < 0)
             {
                 Init();
             }

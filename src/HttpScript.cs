@@ -43,5 +43,6 @@ public class HttpScript : MonoBehaviour
 			Debug.Log(res.text);
 			
 		}
+		res.Dispose();
 	}
 }

@@ -59,22 +59,22 @@ public class MapItemBox : MonoBehaviour
         yield return new WaitForSeconds(0.2f);
         if (x_array - 1 >= 0 && BattleMap.instance.mapData[x_array - 1, y_array] / 1000 != 100 && BattleMap.instance.mapData[x_array - 1, y_array] % 1000 == conditionId)
         {
-            ResetSoil(x_array - 1, y_array, true);
+            BattleMap.instance.mapItemArray[x_array-1,y_array].ResetSoil(x_array - 1, y_array, true);
             StartCoroutine(ReduceLinkedSoilByCondition(x_array - 1, y_array, conditionId));
         }
         if (y_array + 1 < BattleMap.map_height && BattleMap.instance.mapData[x_array, y_array + 1] / 1000 != 100 && BattleMap.instance.mapData[x_array, y_array + 1] % 1000 == conditionId)
         {
-            ResetSoil(x_array, y_array + 1, true);
+            BattleMap.instance.mapItemArray[x_array,y_array+1].ResetSoil(x_array, y_array + 1, true);
             StartCoroutine(ReduceLinkedSoilByCondition(x_array, y_array + 1, conditionId));
         }
         if (x_array + 1 < BattleMap.map_width && BattleMap.instance.mapData[x_array + 1, y_array] / 1000 != 100 && BattleMap.instance.mapData[x_array + 1, y_array] % 1000 == conditionId)
         {
-            ResetSoil(x_array + 1, y_array, true);
+            BattleMap.instance.mapItemArray[x_array+1,y_array].ResetSoil(x_array + 1, y_array, true);
             StartCoroutine(ReduceLinkedSoilByCondition(x_array + 1, y_array, conditionId));
         }
         if (y_array - 1 >= 0 && BattleMap.instance.mapData[x_array, y_array - 1] / 1000 != 100 && BattleMap.instance.mapData[x_array, y_array - 1] % 1000 == conditionId)
         {
-            ResetSoil(x_array, y_array - 1, true);
+            BattleMap.instance.mapItemArray[x_array,y_array-1].ResetSoil(x_array, y_array - 1, true);
             StartCoroutine(ReduceLinkedSoilByCondition(x_array, y_array - 1, conditionId));
         }
     }

@@ -310,7 +310,7 @@ public class MonsterOneAI : MonoBehaviour
 
     /// <summary>
     /// Weighted pick from a roll of 0 to 99 with cumulative weights. For weights 20, 30 and 10:
-    /// rolls 0–20 give item1, 21–50 item2, 51–60 item3, and the rest item4. Returns 0 when total is
+    /// rolls 0–19 give item1, 20–49 item2, 50–59 item3, and the rest item4. Returns 0 when total is
     /// not positive.
     /// </summary>
     private int GetDropPropsId(int DropId)
@@ -319,15 +319,15 @@ public class MonsterOneAI : MonoBehaviour
         if (m_drop.total > 0)
         {
             int _rand = Random.Range(0, 100);
-            if (_rand <= m_drop.weight1)
+            if (_rand < m_drop.weight1)
             {
                 return m_drop.item1;
             }
-            else if (_rand <= m_drop.weight1 + m_drop.weight2)
+            else if (_rand < m_drop.weight1 + m_drop.weight2)
             {
                 return m_drop.item2;
             }
-            else if (_rand <= m_drop.weight1 + m_drop.weight2 + m_drop.weight3)
+            else if (_rand < m_drop.weight1 + m_drop.weight2 + m_drop.weight3)
             {
                 return m_drop.item3;
             }

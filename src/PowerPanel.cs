@@ -216,9 +216,10 @@ public class PowerPanel : MonoBehaviour
             // Seconds left until one hour after the saved time. Example: saved 10:20:00, now
             // 10:50:30, gives 1770 s, shown as 29:30.
             int flytime = (lastHour + 1 - now.Hour) * 3600 + (lastMinute - now.Minute) * 60 + (lastSecond - now.Second);
-            if (flytime <= 0)
+            if (flytime <= 0 || flytime > 3600)
             {
-                // When the hour is up, Init adds the point and resets the display.
+                // When the hour is up, or the day has turned (more than an hour left), Init adds
+                // the points and resets the display.
                 Init();
             }
             else

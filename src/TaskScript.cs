@@ -455,7 +455,7 @@ public class TaskScript : MonoBehaviour
 			if(GameDataScript.TaskStatus == 1 && OpType == TaskType)
 			{
 				// Counting types need a matching target and accumulate up to the maximum. The
-				// other types complete on the first matching action.
+				// other types complete on the first matching action, a visit only at the target NPC.
 				if (OpType == GET_PROPS || OpType == KILL_MONSTER || OpType == SAVE_NPC || OpType == SELL_PROPS)
 				{
 					if(GameDataScript.TaskTarget == Target)
@@ -471,7 +471,7 @@ public class TaskScript : MonoBehaviour
 						}
 					}
 				}
-				else
+				else if (OpType != VISIT_NPC || GameDataScript.TaskTarget == Target)
 				{
 					GameDataScript.SetTaskStatus(2);
 					BattleMap.instance.chapterLogShow.gameObject.SetActive(true);

@@ -113,6 +113,8 @@ public class TrophyScript : MonoBehaviour
         // Level 6 and above has no target, so its flag is always cleared.
         if (TrophyLv < 6)
         {
+            // The claimed tier's flag is cleared first, as the check passes only on a 0 flag.
+            GameDataScript.SetTrophyCurrentLvFinish(TrophyId, 0);
             if (CheckTrophyLvFinish(TrophyId, TrophyLv))
             {
                 GameDataScript.SetTrophyCurrentLvFinish(TrophyId, 1);

@@ -87,7 +87,7 @@ public class WeaponsItemScript : MonoBehaviour {
 
 			IsHurt = true;
 			// Shape is tried before fire. A SubType with neither loaded still becomes lethal but
-			// has no EffectorGo, so the next branch would fail on it.
+			// has no EffectorGo, so it stays lethal, as SubType 2 does.
 			if(ShapeEffector)
 			{
 				ShowEffector(ShapeEffector);
@@ -97,7 +97,7 @@ public class WeaponsItemScript : MonoBehaviour {
 			}
 			
 			
-		}else if(EffectorGo.transform.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f && IsHurt) {
+		}else if(EffectorGo && EffectorGo.transform.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f && IsHurt) {
 
 			//remove sprite effector
 
@@ -154,7 +154,7 @@ public class WeaponsItemScript : MonoBehaviour {
 						EffectorGo.transform.localScale = Vector3.one;
 						// Para2 is the effect's z rotation in degrees, and Para3 below is its
 						// animation speed.
-						EffectorGo.transform.localRotation = Quaternion.Euler (new Vector3 (1, 1, props.Para2));
+						EffectorGo.transform.localRotation = Quaternion.Euler (new Vector3 (0, 0, props.Para2));
 						
 						var range_mr = EffectorGo.gameObject.GetComponentInChildren<SpriteRenderer> ();
 						// Gives each effect its own copy of the material so changes to it do not

@@ -60,6 +60,16 @@ public class EndlessTests
         Assert.Equal((18, 7), Play.HeroCell);
         Assert.True(BattleMap.instance.villageObject.activeSelf);
         Play.Sees("UI1/left");
+        Play.Wait(5);
+        Play.Click("EndLess");
+        Play.Click("UIStory");
+        Play.Click("EndLess");
+        Play.Click("enterButton");
+        money = GameDataScript.Money;
+        for (int n = 0; n < 300 && Play.Hero.endLessGold == 0; n++) Engine.Step();
+        BattleMap.instance.endLessTimerCurrent = 0;
+        Play.WaitToSee("GameOver/endLess/god: 1", 3);
+        Assert.Equal(money + 1, GameDataScript.Money);
         Play.NoErrors();
     }
 

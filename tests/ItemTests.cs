@@ -38,12 +38,18 @@ public class ItemTests
     [Fact]
     public void AFullBagLeavesTheItemAndAFirstPickupWithAGuideOpensIt()
     {
-        Play.Start(2, ("PropsList", "203:12;"));
+        Play.Start(2, ("PropsList", "203:12;"), ("UseList", "1:203;"));
         Play.PutHero(10, 9);
         Play.Touch(0.4f, "left");
         Play.Sees("包裹空间不足");
         Assert.False(GameDataScript.PropsList.ContainsKey(202));
         Assert.Equal(100202, BattleMap.instance.mapData[9, 9]);
+        Play.Wait(10);
+        Play.PutHero(10, 9);
+        Play.Click("1");
+        Play.PutHero(11, 9);
+        Play.PutHero(10, 9);
+        Assert.Equal(1, GameDataScript.PropsList[202]);
         Play.Start(2);
         Play.PutHero(18, 12);
         Play.Touch(0.4f, "left");

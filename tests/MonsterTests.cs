@@ -127,6 +127,10 @@ public class MonsterTests
         Assert.False(spike.EffectorGo.activeSelf);
         Play.Wait(2.2f);
         Assert.True(spike.EffectorGo.activeSelf);
+        Props plain = ConfigData.props[230];
+        plain.SubType = 4;
+        BattleMap.instance.mapItemArray[17, 18].GetComponentInChildren<WeaponsItemScript>().SetData(plain);
+        Play.Wait(2.5f);
         Play.NoErrors();
     }
 

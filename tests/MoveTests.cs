@@ -101,6 +101,10 @@ public class MoveTests
         Assert.True(BattleMap.instance.mapItemArray[18, 31].gameObject.activeSelf);
         Assert.False(BattleMap.instance.mapItemArray[18, 10].gameObject.activeSelf);
         Assert.True(BattleMap.instance.monsterList[28].monsterList[0].activeSelf);
+        BattleMap.instance.EndGameLavel();
+        BattleMap.instance.BeginGameLevel();
+        Play.Wait(5);
+        Assert.True(BattleMap.instance.mapItemArray[18, 8].gameObject.activeSelf);
         Play.NoErrors();
     }
 
@@ -119,6 +123,9 @@ public class MoveTests
         Play.Wait(0.2f);
         Assert.Equal(100000, BattleMap.instance.mapData[5, 21]);
         Assert.False(BattleMap.instance.mapItemArray[5, 21].transform.GetChild(0).gameObject.activeSelf);
+        float oxygen = Play.Hero.oxygen;
+        BattleMap.instance.mapItemArray[2, 20].ReduceSoil(2, 20, out bool over);
+        Assert.Equal(oxygen, Play.Hero.oxygen);
         Play.NoErrors();
     }
 

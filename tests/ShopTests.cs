@@ -115,6 +115,7 @@ public class ShopTests
         Play.Sees("UIGrow/GrowName: 防御");
         Play.Click("Upgrad");
         Assert.Equal(2, GameDataScript.DefendLv);
+        Play.Sees("UIGrow/Grid/GrowItem(Clone)/Selected [Selected]");
         Play.Sees("UIGrow/CanUpgrade/CostIcon [201]");
         Play.Sees("UIGrow/CanUpgrade/Upgrad/Label: 钻石不足");
         Play.DoesNotSee("UIGrow/CanUpgrade/Upgrad [");

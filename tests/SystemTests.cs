@@ -85,6 +85,13 @@ public class SystemTests
         Play.Sees("ChapterLogShow/uiLabel: 一");
         Play.Wait(1.7f);
         Assert.False(log.gameObject.activeSelf);
+        log.gameObject.SetActive(true);
+        log.SetLabelShow("二");
+        Play.Wait(0.5f);
+        log.SetShow("complete");
+        Engine.Step();
+        Play.Sees("ChapterLogShow/uiLabel: 二");
+        Play.WaitToSee("ChapterLogShow/uiSprite [complete]", 1.5f);
 
         BattleMap.ShowTips("浮起");
         ShowTips tip = Play.Find<ShowTips>();

@@ -53,6 +53,9 @@ public class TaskTests
         foreach (string news in new[] { "冒险家 解锁", "背包 解锁", "飞行 解锁" }) Play.WaitToSee("ChapterLogShow/uiLabel: " + news, 3);
 
         Play.Start(7, ("TaskStatus", 1), ("TaskTarget", 6), ("TaskTargetMax", 1));
+        Play.Click("businessman");
+        Assert.Equal(1, GameDataScript.TaskStatus);
+        Play.Click("Close");
         Play.Click("girl");
         Play.Sees("谢谢你来看我！");
         Assert.Equal(8, GameDataScript.TaskId);

@@ -55,9 +55,10 @@ public class TrophyTests
         Play.Click("girl");
         int row = 1 + TrophyScript.Instance.UITrophy.GetComponent<TrophyValueScript>().Grid.transform.Cast<Transform>()
             .TakeWhile(t => t.GetComponent<TrophyItemValueScript>().ID != TrophyScript.DEPTH_OF_DUG).Count();
+        TrophyScript.Instance.TrophyTrigger(TrophyScript.DEPTH_OF_DUG, 1000);
         for (int tier = 1; tier <= 5; tier++)
         {
-            TrophyScript.Instance.TrophyTrigger(TrophyScript.DEPTH_OF_DUG, 1000);
+            Assert.Equal(1, GameDataScript.TrophyCurrentLvFinish[TrophyScript.DEPTH_OF_DUG]);
             Play.Click("TrophyItem(Clone)", row);
         }
         Assert.Equal(6, GameDataScript.TrophyCurrentLv[TrophyScript.DEPTH_OF_DUG]);
