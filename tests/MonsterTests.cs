@@ -179,7 +179,8 @@ public class MonsterTests
         Play.Start(2, ("HeartNum", 2), ("HeartYear", now.Year), ("HeartMonth", now.Month), ("HeartDay", now.Day),
             ("HeartHour", now.Hour), ("HeartMinute", now.Minute), ("HeartSecond", now.Second - 2000));
         Assert.Equal(3, PlayerPrefs.GetInt("HeartNum"));
-        Assert.Equal(new float[] { 1, 1, 1, 0, 0 }, BattleMap.instance.heroHeart.heart.Select(h => h.fillAmount));
+        // The next heart may already show a second of refill when the clock ticked during the start.
+        Assert.Equal(new float[] { 1, 1, 1, 0, 0 }, BattleMap.instance.heroHeart.heart.Select(h => MathF.Round(h.fillAmount, 2)));
         Play.Start(2, ("HeartNum", 2), ("HeartYear", now.Year), ("HeartMonth", now.Month), ("HeartDay", now.Day),
             ("HeartHour", now.Hour), ("HeartMinute", now.Minute), ("HeartSecond", now.Second - 5500));
         Assert.Equal(5, PlayerPrefs.GetInt("HeartNum"));
