@@ -87,7 +87,7 @@ public class BagScript : MonoBehaviour
             // them.
             foreach (KeyValuePair<int, int> kv in GameDataScript.MineList)
             {
-                TaskScript.Instance.TaskTrigger(5, kv.Key, kv.Value);
+                TaskScript.Instance.TaskTrigger(TaskScript.SELL_PROPS, kv.Key, kv.Value);
             }
             GameDataScript.BagMineSell();
             // Gold is added from the displayed total, e.g. 3 ore worth 20 each plus 1 worth 50

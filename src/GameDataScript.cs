@@ -334,7 +334,7 @@ public class GameDataScript {
                 // Type 13 only fires a task trigger; nothing is stored and the UI is not
                 // refreshed.
                 case 13:
-				TaskScript.Instance.TaskTrigger(3,PropsId,1);
+				TaskScript.Instance.TaskTrigger(TaskScript.SAVE_NPC,PropsId,1);
 				AddIfFirstGetProps(PropsId);
                     return true;
                 default:
@@ -357,7 +357,7 @@ public class GameDataScript {
             UIEvent.instance.UpdatePropsUI(UseList);
         }
 
-	TaskScript.Instance.TaskTrigger(1,PropsId,num);
+	TaskScript.Instance.TaskTrigger(TaskScript.GET_PROPS,PropsId,num);
 
         return true;
 

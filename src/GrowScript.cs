@@ -139,7 +139,7 @@ public class GrowScript : MonoBehaviour
 
             BattleMap.ShowTips (ConfigData.grow [currentId].Name+"等级提升!");
 
-			TaskScript.Instance.TaskTrigger(6,1,1);
+			TaskScript.Instance.TaskTrigger(TaskScript.UPGRADE,1,1);
 
 			// The trophy tracks the lowest of the six ability levels, so it only advances when
 			// every ability has been raised.

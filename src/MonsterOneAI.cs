@@ -199,7 +199,7 @@ public class MonsterOneAI : MonoBehaviour
                         HeroScript.instance.Victory();
                     }
 
-                    TaskScript.Instance.TaskTrigger(2, monster.ID, 1);
+                    TaskScript.Instance.TaskTrigger(TaskScript.KILL_MONSTER, monster.ID, 1);
                     TrophyScript.Instance.TrophyTrigger(2, 1);
                     Destroy(this.gameObject);
                 }

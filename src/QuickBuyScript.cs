@@ -138,7 +138,7 @@ public class QuickBuyScript : MonoBehaviour
     {
        
         //不在玩法介绍中
-        if (GameDataScript.TaskStatus == 2)
+        if (GameDataScript.TaskStatus == TaskScript.FINISH)
         {
             currentQuickBuyId = RandItemIdFromCfg(ConfigData.QuickBuy[ENV_QUICKBUY_TASK_FINISH]);
             if (currentQuickBuyId > 0 && !GameDataScript.PropsList.ContainsKey(currentQuickBuyId))

@@ -69,7 +69,7 @@ public class StoryScript : MonoBehaviour
 			{
 				// Only task 2 in the accepted state opens guide panel 1; this also closes the
 				// dialogue and resumes the game, so HidePanel does nothing more.
-				if (GameDataScript.TaskId == 2 && GameDataScript.TaskStatus == 1)
+				if (GameDataScript.TaskId == 2 && GameDataScript.TaskStatus == TaskScript.HAS_ACCEPT)
 				{
 					GuideScript.Instance.ShowPanel(1);
 					UIStory.gameObject.SetActive(false);
@@ -81,7 +81,7 @@ public class StoryScript : MonoBehaviour
 			{
 				// Guide panel 2 opens on the task right after the one that unlocks NPC 5; entering
 				// endless has already counted for that task, so it may be finished by now.
-				if (GameDataScript.TaskId == ConfigData.NPC[5].OpenTask + 1 && GameDataScript.TaskStatus != 0)
+				if (GameDataScript.TaskId == ConfigData.NPC[TaskScript.NPC_MXJ].OpenTask + 1 && GameDataScript.TaskStatus != TaskScript.NOT_ACCEPT)
 				{
 					GuideScript.Instance.ShowPanel(2);
 					return true;
@@ -111,12 +111,12 @@ public class StoryScript : MonoBehaviour
 				Dialogue digCfg = ConfigData.Dialogue[CurrentDig];
 				// Figure 7 is drawn on the left with the player sprite, and every other figure on
 				// the right.
-				if (digCfg.Figure == 7)
+				if (digCfg.Figure == TaskScript.NPC_ZJ)
 				{
 					m_value.DialogueBgL.gameObject.SetActive(true);
 					m_value.DialogueBgR.gameObject.SetActive(false);
-					m_value.LbDialoguL.text = ConfigData.NPC[7].Name;
-					m_value.player.spriteName = ConfigData.NPC[7].DialogueIcon;
+					m_value.LbDialoguL.text = ConfigData.NPC[TaskScript.NPC_ZJ].Name;
+					m_value.player.spriteName = ConfigData.NPC[TaskScript.NPC_ZJ].DialogueIcon;
 				}
 				else
 				{

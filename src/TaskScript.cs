@@ -143,7 +143,7 @@ public class TaskScript : MonoBehaviour
 		// The short delay lets other components settle before the task state is checked.
 		yield return new WaitForSeconds(0.1f);
 		// The first task is always accepted automatically, whatever its Access value.
-		if(CurrentTid == 1 && GameDataScript.TaskStatus == 0)
+		if(CurrentTid == 1 && GameDataScript.TaskStatus == NOT_ACCEPT)
 		{
 			AcceptTask();
 		}
@@ -153,26 +153,26 @@ public class TaskScript : MonoBehaviour
 			{
 				Task TaskCfg = ConfigData.Task[CurrentTid];
 				InitTaskParam(TaskCfg);
-				if(GameDataScript.TaskStatus == 0 && TaskCfg.Access == NO_TASK)
+				if(GameDataScript.TaskStatus == NOT_ACCEPT && TaskCfg.Access == NO_TASK)
 				{
 					AcceptTask();
 				}
-				else if(GameDataScript.TaskStatus == 2 && TaskCfg.Delivery == NO_TASK)
+				else if(GameDataScript.TaskStatus == FINISH && TaskCfg.Delivery == NO_TASK)
 				{
 					FinishTask();
 				}
-				else if(GameDataScript.TaskStatus == 1 && FinishNpcId == NO_TASK && TaskType == NO_TASK)
+				else if(GameDataScript.TaskStatus == HAS_ACCEPT && FinishNpcId == NO_TASK && TaskType == NO_TASK)
 				{
-					GameDataScript.SetTaskStatus(2);
+					GameDataScript.SetTaskStatus(FINISH);
 					FinishTask();
 				}
-				else if(GameDataScript.TaskStatus == 1 && TaskType != NO_TASK)
+				else if(GameDataScript.TaskStatus == HAS_ACCEPT && TaskType != NO_TASK)
 				{
 					// This catches targets already reached, for example progress saved from an
 					// earlier session.
 					if(GameDataScript.TaskTargetCur == GameDataScript.TaskTargetMax)
 					{
-						GameDataScript.SetTaskStatus(2);
+						GameDataScript.SetTaskStatus(FINISH);
 						FinishTask();
 					}
 				}
@@ -204,12 +204,12 @@ public class TaskScript : MonoBehaviour
 	{
 		CurrentTid = GameDataScript.TaskId;
 		// It accepts only from the not-accepted state, so a repeated call does nothing.
-		if(IsLevelMode() && GameDataScript.TaskStatus == 0)
+		if(IsLevelMode() && GameDataScript.TaskStatus == NOT_ACCEPT)
 		{
 			Task TaskCfg = ConfigData.Task[CurrentTid];
 			Debug.Log("accept task :" + CurrentTid);
 			AnalyseScript.Instance.AnalyseTrigger ("accept_task");
-			GameDataScript.SetTaskStatus(1);
+			GameDataScript.SetTaskStatus(HAS_ACCEPT);
 			// The progress counter is reset before the story panel opens, so the dialogue already
 			// sees a fresh target.
 			GameDataScript.SetTaskTarget(TaskCfg.Para);
@@ -259,7 +259,7 @@ public class TaskScript : MonoBehaviour
 
 	public void FinishTask()
 	{
-		if(IsLevelMode() && GameDataScript.TaskStatus == 2)
+		if(IsLevelMode() && GameDataScript.TaskStatus == FINISH)
 		{
 			CurrentTid = GameDataScript.TaskId;
 			Task TaskCfg = ConfigData.Task[CurrentTid];
@@ -304,7 +304,7 @@ public class TaskScript : MonoBehaviour
 			}
 			// The status is reset only after the id has moved on, so the new task starts
 			// unaccepted.
-			GameDataScript.SetTaskStatus(0);
+			GameDataScript.SetTaskStatus(NOT_ACCEPT);
 
 			if (TaskCfg.Reward > 0 && TaskCfg.RewardNum > 0)
 			{
@@ -331,7 +331,7 @@ public class TaskScript : MonoBehaviour
 	{
 		if (show)
 		{
-			if (GameDataScript.TaskStatus == 1)
+			if (GameDataScript.TaskStatus == HAS_ACCEPT)
 			{
 				if (ConfigData.Task[GameDataScript.TaskId].Target == 1)
 				{
@@ -430,9 +430,9 @@ public class TaskScript : MonoBehaviour
 		{
 			// Every visit counts toward a visit task before accept or finish is considered.
 			TaskTrigger(VISIT_NPC, NpcId, 1);
-			if(GameDataScript.TaskStatus != 1)
+			if(GameDataScript.TaskStatus != HAS_ACCEPT)
 			{
-				if(NpcId == AcceptNpcId && GameDataScript.TaskStatus == 0)
+				if(NpcId == AcceptNpcId && GameDataScript.TaskStatus == NOT_ACCEPT)
 				{
 					AcceptTask();
 					return true;
@@ -452,7 +452,7 @@ public class TaskScript : MonoBehaviour
 		if(IsLevelMode())
 		{
 			// Progress counts only when the action type matches the accepted task.
-			if(GameDataScript.TaskStatus == 1 && OpType == TaskType)
+			if(GameDataScript.TaskStatus == HAS_ACCEPT && OpType == TaskType)
 			{
 				// Counting types need a matching target and accumulate up to the maximum. The
 				// other types complete on the first matching action, a visit only at the target NPC.
@@ -465,7 +465,7 @@ public class TaskScript : MonoBehaviour
 						GameDataScript.SetTaskTargetCur(GameDataScript.TaskTargetCur + Num);
 						if(GameDataScript.TaskTargetCur >= GameDataScript.TaskTargetMax)
 						{
-							GameDataScript.SetTaskStatus(2);
+							GameDataScript.SetTaskStatus(FINISH);
 							BattleMap.instance.chapterLogShow.gameObject.SetActive(true);
 							BattleMap.instance.chapterLogShow.SetShow("complete");
 						}
@@ -473,7 +473,7 @@ public class TaskScript : MonoBehaviour
 				}
 				else if (OpType != VISIT_NPC || GameDataScript.TaskTarget == Target)
 				{
-					GameDataScript.SetTaskStatus(2);
+					GameDataScript.SetTaskStatus(FINISH);
 					BattleMap.instance.chapterLogShow.gameObject.SetActive(true);
 					BattleMap.instance.chapterLogShow.SetShow("complete");
 				}
@@ -481,7 +481,7 @@ public class TaskScript : MonoBehaviour
 				{
 					// Tasks that have Backtoground set start a countdown of that many seconds
 					// before returning the hero to the surface.
-					if(GameDataScript.TaskStatus == 2 && ConfigData.Task[GameDataScript.TaskId].Backtoground > 0)
+					if(GameDataScript.TaskStatus == FINISH && ConfigData.Task[GameDataScript.TaskId].Backtoground > 0)
 					{
 						DelayTime = ConfigData.Task[GameDataScript.TaskId].Backtoground;
 						ShowTaskTips(ConfigData.Task[GameDataScript.TaskId]);

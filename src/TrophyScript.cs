@@ -158,7 +158,7 @@ public class TrophyScript : MonoBehaviour
     /// </summary>
     public void TrophyTrigger(int TrophyType, int AddValue)
     {
-        if (GameDataScript.TaskId > ConfigData.NPC[6].OpenTask)
+        if (GameDataScript.TaskId > ConfigData.NPC[TaskScript.NPC_NZJ].OpenTask)
         {
             if (ConfigData.trophy[TrophyType].Enable != 1)
                 return;

@@ -361,12 +361,12 @@ public class UIEvent : MonoBehaviour
     {
         // When this NPC has a task, the task flow owns the click and nothing else runs here; the
         // other NPC handlers follow the same rule with their own ids.
-        if (TaskScript.Instance.IsNpcHasTask(1))
+        if (TaskScript.Instance.IsNpcHasTask(TaskScript.NPC_CZ))
         {
             return;
         }
 
-        TaskScript.Instance.TaskTrigger(4, 1, 1);
+        TaskScript.Instance.TaskTrigger(TaskScript.VISIT_NPC, TaskScript.NPC_CZ, 1);
 
 
     }
@@ -377,11 +377,11 @@ public class UIEvent : MonoBehaviour
     }
     void OnClickUpgrade(GameObject go)
     {
-        if (TaskScript.Instance.IsNpcHasTask(4))
+        if (TaskScript.Instance.IsNpcHasTask(TaskScript.NPC_GJ))
         {
             return;
         }
-        TaskScript.Instance.TaskTrigger(4, 4, 1);
+        TaskScript.Instance.TaskTrigger(TaskScript.VISIT_NPC, TaskScript.NPC_GJ, 1);
 
 
         GrowScript.Instance.ShowPanel();
@@ -389,12 +389,12 @@ public class UIEvent : MonoBehaviour
     }
     void OnClickEndLess(GameObject go)
     {
-        if (TaskScript.Instance.IsNpcHasTask(5))
+        if (TaskScript.Instance.IsNpcHasTask(TaskScript.NPC_MXJ))
         {
             return;
         }
 
-        TaskScript.Instance.TaskTrigger(4, 5, 1);
+        TaskScript.Instance.TaskTrigger(TaskScript.VISIT_NPC, TaskScript.NPC_MXJ, 1);
 
         // The panel is activated before Init runs, then the main panel is hidden and the ranking
         // panel shown.
@@ -408,11 +408,11 @@ public class UIEvent : MonoBehaviour
 
     void OnClickBusiness(GameObject go)
     {
-        if (TaskScript.Instance.IsNpcHasTask(3))
+        if (TaskScript.Instance.IsNpcHasTask(TaskScript.NPC_SR))
         {
             return;
         }
-        TaskScript.Instance.TaskTrigger(4, 3, 1);
+        TaskScript.Instance.TaskTrigger(TaskScript.VISIT_NPC, TaskScript.NPC_SR, 1);
 
         // The bag opens on page 2 when MineList has entries, else on page 1; the shop opens over
         // it only once TaskId is above 4.
@@ -433,11 +433,11 @@ public class UIEvent : MonoBehaviour
     }
     void OnClickGirl(GameObject go)
     {
-        if (TaskScript.Instance.IsNpcHasTask(6))
+        if (TaskScript.Instance.IsNpcHasTask(TaskScript.NPC_NZJ))
         {
             return;
         }
-        TaskScript.Instance.TaskTrigger(4, 6, 1);
+        TaskScript.Instance.TaskTrigger(TaskScript.VISIT_NPC, TaskScript.NPC_NZJ, 1);
 
         TrophyScript.Instance.ShowPanel();
     }
