@@ -93,7 +93,7 @@ public class BagScript : MonoBehaviour
             // Gold is added from the displayed total, e.g. 3 ore worth 20 each plus 1 worth 50
             // adds 110.
             GameDataScript.SetMoney(GameDataScript.Money + MineTotalPrice);
-            TrophyScript.Instance.TrophyTrigger(1, MineTotalPrice);
+            TrophyScript.Instance.TrophyTrigger(TrophyScript.GAIN_MONEY, MineTotalPrice);
             // The total is cleared before the redraw so a second click cannot pay again even if
             // the grid rebuild is delayed.
             MineTotalPrice = 0;

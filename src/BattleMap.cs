@@ -1282,7 +1282,7 @@ public class BattleMap : MonoBehaviour
 			
 			if(heroScript.endLessM > heroScript.endLessOldHistory)
 			{
-				TrophyScript.Instance.TrophyTrigger(5,heroScript.endLessM);
+				TrophyScript.Instance.TrophyTrigger(TrophyScript.DEPTH_OF_DUG,heroScript.endLessM);
 			}
 		}
 		

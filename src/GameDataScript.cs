@@ -254,7 +254,7 @@ public class GameDataScript {
                     if(PropsId == 200)
                     {
                         SetMoney(Money + num);
-					TrophyScript.Instance.TrophyTrigger(1, num);
+					TrophyScript.Instance.TrophyTrigger(TrophyScript.GAIN_MONEY, num);
                       
                     }else if(PropsId == 201)
                     {
@@ -302,13 +302,13 @@ public class GameDataScript {
 					switch(ConfigData.props[PropsId].SubType)
 					{
 					case 1:
-						TrophyScript.Instance.TrophyTrigger(4,num);
+						TrophyScript.Instance.TrophyTrigger(TrophyScript.GAIN_MINERAL,num);
 						break;
 					case 2:
-						TrophyScript.Instance.TrophyTrigger(12,num);
+						TrophyScript.Instance.TrophyTrigger(TrophyScript.GAIN_MESS,num);
 						break;
 					case 3:
-						TrophyScript.Instance.TrophyTrigger(11,num);
+						TrophyScript.Instance.TrophyTrigger(TrophyScript.GAIN_JEWELLERY,num);
 						break;
 					}
 
@@ -323,7 +323,7 @@ public class GameDataScript {
 				if(ConfigData.props[PropsId].Para1 == 200)
 				{
 					SetMoney(Money + value * num);
-					TrophyScript.Instance.TrophyTrigger(1,value * num);
+					TrophyScript.Instance.TrophyTrigger(TrophyScript.GAIN_MONEY,value * num);
 				}
 				else if(ConfigData.props[PropsId].Para1 == 201)
 				{
@@ -524,7 +524,7 @@ public class GameDataScript {
         {
 
             int tempnumber = PropsList[PropsId] - num;
-		TrophyScript.Instance.TrophyTrigger(9,num);
+		TrophyScript.Instance.TrophyTrigger(TrophyScript.USE_PROPS,num);
             if (tempnumber > 0)
             {
                 PropsList.Remove(PropsId);

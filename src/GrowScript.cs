@@ -144,7 +144,7 @@ public class GrowScript : MonoBehaviour
 			// The trophy tracks the lowest of the six ability levels, so it only advances when
 			// every ability has been raised.
 			int minLv = Mathf.Min (GameDataScript.OxygenLv, Mathf.Min (GameDataScript.DefendLv, Mathf.Min (GameDataScript.DugLv, Mathf.Min(GameDataScript.BagLv,Mathf.Min(GameDataScript.FlyLv, GameDataScript.ShoesLv))))); 
-			TrophyScript.Instance.TrophyTrigger (8, minLv);
+			TrophyScript.Instance.TrophyTrigger (TrophyScript.ALL_SKILL_LV, minLv);
 			// While TaskId is 4 the panel closes after one upgrade instead of refreshing.
 			if (GameDataScript.TaskId !=4)
 			{

@@ -697,7 +697,7 @@ public class HeroScript : MonoBehaviour {
 				pullPrefab.transform.localScale = new Vector3(90,90,1f);
 				pullPrefab.Play ("pull");
 				//	统计
-				TrophyScript.Instance.TrophyTrigger(3,1);
+				TrophyScript.Instance.TrophyTrigger(TrophyScript.DUG_SOIL,1);
 				// Only the last three digits of the map code pick the soil kind; codes 260 to 266
 				// also clear linked soil through a coroutine.
 				int data = BattleMap.instance.mapData[x_array, y_array] % 1000;
@@ -1057,7 +1057,7 @@ public class HeroScript : MonoBehaviour {
 
 			if(extraRestartButtonEnable){
 				//	统计
-				TrophyScript.Instance.TrophyTrigger(7,1);
+				TrophyScript.Instance.TrophyTrigger(TrophyScript.DEATH_TIMES,1);
 				AnalyseScript.Instance.AnalyseTrigger("fail_level");
 			}
         }

@@ -200,7 +200,7 @@ public class MonsterOneAI : MonoBehaviour
                     }
 
                     TaskScript.Instance.TaskTrigger(TaskScript.KILL_MONSTER, monster.ID, 1);
-                    TrophyScript.Instance.TrophyTrigger(2, 1);
+                    TrophyScript.Instance.TrophyTrigger(TrophyScript.KILL_MONSTER, 1);
                     Destroy(this.gameObject);
                 }
                 animator.Play(Die);

@@ -226,7 +226,7 @@ public class TaskScript : MonoBehaviour
 
 				ShowLoadingPanel (true);
 				BattleMap.instance.NextLevel(TaskCfg.LevelID);
-				TrophyScript.Instance.TrophyTrigger (NPC_CM, 1);
+				TrophyScript.Instance.TrophyTrigger (TrophyScript.CHAPTER_FINISH, 1);
 
 				StartCoroutine(AfterLoading ());
 			}
