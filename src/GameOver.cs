@@ -117,7 +117,7 @@ public class GameOver : MonoBehaviour {
                 isloading.text = "正在重新加载上次存档......";
                 yield return new WaitForSeconds(0.1f);
                 BattleMap.instance.DieToTop();
-                GuideScript.Instance.ShowPanel(6);
+                GuideScript.Instance.ShowPanel(GuideScript.DEAD_GUIDE);
                 gameObject.SetActive(false);
                 // On a loss the object is already inactive, and the coroutine stops with it, so
                 // ShowMainPanel below is skipped.

@@ -176,7 +176,7 @@ public class HeroScript : MonoBehaviour {
 			if (!queyang.activeSelf) {
 				queyang.SetActive(true);
 				UIEvent.instance.ShowUseTipsPanel();
-				GameDataScript.AddIfFirstGetProps (5);
+				GameDataScript.AddIfFirstGetProps (GuideScript.NOO2_GUIDE);
 			}
 		} else {
 			if (queyang.activeSelf){
@@ -1016,7 +1016,7 @@ public class HeroScript : MonoBehaviour {
 				status.InvincibleFunction(2);
 			}
 			//	首次获得明穿战甲
-			GameDataScript.AddIfFirstGetProps (4);
+			GameDataScript.AddIfFirstGetProps (GuideScript.HURT_GUIDE);
         }
         if (status.dieOverTime < 2)
         {

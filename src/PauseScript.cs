@@ -97,12 +97,12 @@ public class PauseScript : MonoBehaviour
     private void OnClickMainGuide(GameObject go)
     {
         UIPause.gameObject.SetActive(false);
-        GuideScript.Instance.ShowPanel(1);
+        GuideScript.Instance.ShowPanel(GuideScript.MAIN_GUIDE);
     }
     private void OnClickEndLessGuide(GameObject go)
     {
         UIPause.gameObject.SetActive(false);
-        GuideScript.Instance.ShowPanel(2);
+        GuideScript.Instance.ShowPanel(GuideScript.ENDLESS_GUIDE);
     }
 
     /// <summary>

@@ -268,7 +268,7 @@ public class PowerPanel : MonoBehaviour
             this.gameObject.SetActive(false);
             GameDataScript.MxjHint = false;
             TaskScript.Instance.CheckHintShow();
-            if (StoryScript.Instance.IsShowGuidePanel(2))
+            if (StoryScript.Instance.IsShowGuidePanel(GuideScript.ENDLESS_GUIDE))
             {
                 
             }

@@ -53,7 +53,7 @@ public class StoryScript : MonoBehaviour
 			gameObject.GetComponent<PlayStory> ().BeginStage ();
 			UIStory.gameObject.SetActive (false);
 		}
-		else if (!IsShowGuidePanel(1))
+		else if (!IsShowGuidePanel(GuideScript.MAIN_GUIDE))
 		{
 			GameControy.instance.ShowMainPanel();	
 			UIStory.gameObject.SetActive (false);
@@ -65,25 +65,25 @@ public class StoryScript : MonoBehaviour
 	{
 		if (GuideScript.Instance != null)
 		{
-			if (ShowType == 1)
+			if (ShowType == GuideScript.MAIN_GUIDE)
 			{
 				// Only task 2 in the accepted state opens guide panel 1; this also closes the
 				// dialogue and resumes the game, so HidePanel does nothing more.
 				if (GameDataScript.TaskId == 2 && GameDataScript.TaskStatus == TaskScript.HAS_ACCEPT)
 				{
-					GuideScript.Instance.ShowPanel(1);
+					GuideScript.Instance.ShowPanel(GuideScript.MAIN_GUIDE);
 					UIStory.gameObject.SetActive(false);
 					BattleMap.instance.gameStop = false;
 					return true;
 				}
 			}
-			else if (ShowType == 2)
+			else if (ShowType == GuideScript.ENDLESS_GUIDE)
 			{
 				// Guide panel 2 opens on the task right after the one that unlocks NPC 5; entering
 				// endless has already counted for that task, so it may be finished by now.
 				if (GameDataScript.TaskId == ConfigData.NPC[TaskScript.NPC_MXJ].OpenTask + 1 && GameDataScript.TaskStatus != TaskScript.NOT_ACCEPT)
 				{
-					GuideScript.Instance.ShowPanel(2);
+					GuideScript.Instance.ShowPanel(GuideScript.ENDLESS_GUIDE);
 					return true;
 				}
 			}
