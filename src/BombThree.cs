@@ -68,9 +68,8 @@ public class BombThree : MonoBehaviour {
 		if(targetTransform!=null && targetTransform.gameObject.activeSelf)
 		{
 			Vector3 v=targetTransform.localPosition-transform.localPosition;
-			// Atan2(x, y) measures from the up axis, negated so the sprite's top points along v;
-			// 57.29578 converts radians to degrees.
-			transform.localRotation=Quaternion.Euler(new Vector3(0,0,-Mathf.Atan2(v.x, v.y) * 57.29578f));
+			// Atan2(x, y) measures from the up axis, negated so the sprite's top points along v.
+			transform.localRotation=Quaternion.Euler(new Vector3(0,0,-Mathf.Atan2(v.x, v.y) * Mathf.Rad2Deg));
 			// Moves currentUpDownSpeed units per second, as the other bombs fall.
 			transform.localPosition=Vector3.MoveTowards(transform.localPosition, targetTransform.localPosition, currentUpDownSpeed*Time.deltaTime);
 			// MoveTowards stops at the target, so arrival within the 20-unit radius is always
@@ -84,7 +83,7 @@ public class BombThree : MonoBehaviour {
 		else
 		{
 			Vector3 v=targetPosition-transform.localPosition;
-			transform.localRotation=Quaternion.Euler(new Vector3(0,0,-Mathf.Atan2(v.x, v.y) * 57.29578f));
+			transform.localRotation=Quaternion.Euler(new Vector3(0,0,-Mathf.Atan2(v.x, v.y) * Mathf.Rad2Deg));
 			transform.localPosition=Vector3.MoveTowards(transform.localPosition, targetPosition, currentUpDownSpeed*Time.deltaTime);
 			if(Vector3.Distance(transform.localPosition, targetPosition)<=20)
 			{
