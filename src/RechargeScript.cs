@@ -93,7 +93,7 @@ public class RechargeScript : MonoBehaviour
                 break;
             case 3:
                 gainNum = PRODUCT_THREE_DAIMOND;
-                cost = PRODUCT_ONE_DAIMOND;
+                cost = 20;
                 break;
         }
 
