@@ -36,27 +36,27 @@ public class BagScript : MonoBehaviour
     {
         // Handlers are added on enable and removed on disable and destroy, so a disable/enable
         // cycle leaves each button with exactly one handler.
-        UIEventListener.Get(m_value.Close.gameObject).onClick += new UIEventListener.VoidDelegate(OnClickClose);
-        UIEventListener.Get(m_value.TagBag.gameObject).onClick += new UIEventListener.VoidDelegate(OnClickBag);
-        UIEventListener.Get(m_value.TagMine.gameObject).onClick += new UIEventListener.VoidDelegate(OnClickMine);
-        UIEventListener.Get(m_value.Sell.gameObject).onClick += new UIEventListener.VoidDelegate(OnClickSell);
-        UIEventListener.Get(m_value.Tidy.gameObject).onClick += new UIEventListener.VoidDelegate(OnClickTidy);
+        UIEventListener.Get(m_value.Close.gameObject).onClick += OnClickClose;
+        UIEventListener.Get(m_value.TagBag.gameObject).onClick += OnClickBag;
+        UIEventListener.Get(m_value.TagMine.gameObject).onClick += OnClickMine;
+        UIEventListener.Get(m_value.Sell.gameObject).onClick += OnClickSell;
+        UIEventListener.Get(m_value.Tidy.gameObject).onClick += OnClickTidy;
     }
     void OnDisable()
     {
-        UIEventListener.Get(m_value.Close.gameObject).onClick -= new UIEventListener.VoidDelegate(OnClickClose);
-        UIEventListener.Get(m_value.TagBag.gameObject).onClick -= new UIEventListener.VoidDelegate(OnClickBag);
-        UIEventListener.Get(m_value.TagMine.gameObject).onClick -= new UIEventListener.VoidDelegate(OnClickMine);
-        UIEventListener.Get(m_value.Sell.gameObject).onClick -= new UIEventListener.VoidDelegate(OnClickSell);
-        UIEventListener.Get(m_value.Tidy.gameObject).onClick -= new UIEventListener.VoidDelegate(OnClickTidy);
+        UIEventListener.Get(m_value.Close.gameObject).onClick -= OnClickClose;
+        UIEventListener.Get(m_value.TagBag.gameObject).onClick -= OnClickBag;
+        UIEventListener.Get(m_value.TagMine.gameObject).onClick -= OnClickMine;
+        UIEventListener.Get(m_value.Sell.gameObject).onClick -= OnClickSell;
+        UIEventListener.Get(m_value.Tidy.gameObject).onClick -= OnClickTidy;
     }
     void OnDestroy()
     {
-        UIEventListener.Get(m_value.Close.gameObject).onClick -= new UIEventListener.VoidDelegate(OnClickClose);
-        UIEventListener.Get(m_value.TagBag.gameObject).onClick -= new UIEventListener.VoidDelegate(OnClickBag);
-        UIEventListener.Get(m_value.TagMine.gameObject).onClick -= new UIEventListener.VoidDelegate(OnClickMine);
-        UIEventListener.Get(m_value.Sell.gameObject).onClick -= new UIEventListener.VoidDelegate(OnClickSell);
-        UIEventListener.Get(m_value.Tidy.gameObject).onClick -= new UIEventListener.VoidDelegate(OnClickTidy);
+        UIEventListener.Get(m_value.Close.gameObject).onClick -= OnClickClose;
+        UIEventListener.Get(m_value.TagBag.gameObject).onClick -= OnClickBag;
+        UIEventListener.Get(m_value.TagMine.gameObject).onClick -= OnClickMine;
+        UIEventListener.Get(m_value.Sell.gameObject).onClick -= OnClickSell;
+        UIEventListener.Get(m_value.Tidy.gameObject).onClick -= OnClickTidy;
     }
 
     void OnClickClose(GameObject go)

@@ -941,7 +941,7 @@ public class BattleMap : MonoBehaviour
 							targetGameObject.transform.parent = goodsTemp.transform;
 							targetGameObject.transform.localPosition = new Vector3(0,50,0);
 							targetGameObject.transform.localScale = Vector3.one;
-							SpriteRenderer sp = (SpriteRenderer)targetGameObject.gameObject.GetComponent<SpriteRenderer>();
+							SpriteRenderer sp = targetGameObject.GetComponent<SpriteRenderer>();
 							sp.material = Instantiate(sp.material) as Material;
 							cacheTargetObject.Add(targetGameObject);
 						}

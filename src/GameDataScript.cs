@@ -373,7 +373,7 @@ public class GameDataScript {
         {
             sur +=  s;
         }
-        return BagCellMax - (int)sur;
+        return BagCellMax - sur;
 
 
     }

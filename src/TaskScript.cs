@@ -797,7 +797,7 @@ public class TaskScript : MonoBehaviour
 	{
 		if (inStr != "-1")
 		{
-			return "[" + c.ToHexStringRGB().ToString() + "]" + inStr + "[-]";
+			return "[" + c.ToHexStringRGB() + "]" + inStr + "[-]";
 		}
 		return inStr;
 	}
