@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 19 and 20: endless mode with its stamina, and the rank list.</summary>
+/// <summary>Endless mode with its stamina, and the rank list.</summary>
 public class EndlessTests
 {
     [Fact]

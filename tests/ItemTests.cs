@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 6, 7 and 8: picking up items, the quick-use slots and the out-of-oxygen tip.</summary>
+/// <summary>Picking up items, the quick-use slots and the out-of-oxygen tip.</summary>
 public class ItemTests
 {
     [Fact]

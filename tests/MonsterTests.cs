@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 10, 11 and 12: monsters, hazards, death, the hearts and revival.</summary>
+/// <summary>Monsters, hazards, death, the hearts and revival.</summary>
 public class MonsterTests
 {
     static MonsterOneAI MonsterAt(int x, int y)

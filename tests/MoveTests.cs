@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 4, 5 and 9: walking, flying, falling, digging, the map window and linked soil.</summary>
+/// <summary>Walking, flying, falling, digging, the map window and linked soil.</summary>
 public class MoveTests
 {
     static char Tile(int x, int y)

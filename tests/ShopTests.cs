@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 14 to 18: the bag, the shop and buying, recharge, upgrades and quick buy.</summary>
+/// <summary>The bag, the shop and buying, recharge, upgrades and quick buy.</summary>
 public class ShopTests
 {
     static int Count(string text) { return Regex.Matches(Play.Screen, Regex.Escape(text)).Count; }

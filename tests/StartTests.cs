@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 and 2: launch, and start or continue the saved game.</summary>
+/// <summary>Launch, and start or continue the saved game.</summary>
 public class StartTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 3: the opening story of a new game, with task 1's dialogue.</summary>
+/// <summary>The opening story of a new game, with task 1's dialogue.</summary>
 public class StoryTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 22 to 29: pause menu, saving, banners, tips, broadcast, sound, analytics, HTTP and the mask.</summary>
+/// <summary>Pause menu, saving, banners, tips, broadcast, sound, analytics, HTTP and the mask.</summary>
 public class SystemTests
 {
     [Fact]

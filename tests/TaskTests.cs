@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 13: tasks accepted and delivered at NPCs, their progress, rewards and unlocks.</summary>
+/// <summary>Tasks accepted and delivered at NPCs, their progress, rewards and unlocks.</summary>
 public class TaskTests
 {
     [Fact]

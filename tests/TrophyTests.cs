@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 21: trophies counted from play, claimed at the girl, kept in the save.</summary>
+/// <summary>Trophies counted from play, claimed at the girl, kept in the save.</summary>
 public class TrophyTests
 {
     [Fact]
