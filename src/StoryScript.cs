@@ -17,17 +17,17 @@ public class StoryScript : MonoBehaviour
 	}
 
 	void OnEnable(){
-		UIEventListener.Get(m_value.gameObject).onClick += OnClickDig;
+		UIEventListener.Get(m_value.gameObject).onClick += OnClickDialogue;
 	}
 	void OnDisable(){
-		UIEventListener.Get(m_value.gameObject).onClick -= OnClickDig;
+		UIEventListener.Get(m_value.gameObject).onClick -= OnClickDialogue;
 	}
 	void OnDestroy() {
-		UIEventListener.Get (m_value.gameObject).onClick -=OnClickDig;
+		UIEventListener.Get (m_value.gameObject).onClick -=OnClickDialogue;
 	}
 
-	void OnClickDig(GameObject go){
-		ShowNextDig();
+	void OnClickDialogue(GameObject go){
+		ShowNextDialogue();
 	}
 
 	public void ShowPanel(int Begin, int End)
@@ -92,26 +92,26 @@ public class StoryScript : MonoBehaviour
 	}
 
 	int dialogueEnd;
-	int CurrentDig;
+	int CurrentDialogue;
 	void InitDialogue(int B, int E){
 		dialogueEnd = E;
-		CurrentDig = B;
-		ShowNextDig();
+		CurrentDialogue = B;
+		ShowNextDialogue();
 	}
 	/// <summary>
-	/// Each click shows the line for CurrentDig and advances it. Ids missing from the config still
-	/// count, so gaps in a range are skipped silently. The click after the last line closes the
-	/// panel.
+	/// Each click shows the line for CurrentDialogue and advances it. Ids missing from the config
+	/// still count, so gaps in a range are skipped silently. The click after the last line closes
+	/// the panel.
 	/// </summary>
-	void ShowNextDig(){
-		if (CurrentDig <= dialogueEnd)
+	void ShowNextDialogue(){
+		if (CurrentDialogue <= dialogueEnd)
 		{
-			if(ConfigData.Dialogue.ContainsKey (CurrentDig))
+			if(ConfigData.Dialogue.ContainsKey (CurrentDialogue))
 			{
-				Dialogue digCfg = ConfigData.Dialogue[CurrentDig];
+				Dialogue dialogueCfg = ConfigData.Dialogue[CurrentDialogue];
 				// Figure 7 is drawn on the left with the player sprite, and every other figure on
 				// the right.
-				if (digCfg.Figure == TaskScript.NPC_ZJ)
+				if (dialogueCfg.Figure == TaskScript.NPC_ZJ)
 				{
 					m_value.DialogueBgL.gameObject.SetActive(true);
 					m_value.DialogueBgR.gameObject.SetActive(false);
@@ -122,12 +122,12 @@ public class StoryScript : MonoBehaviour
 				{
 					m_value.DialogueBgL.gameObject.SetActive(false);
 					m_value.DialogueBgR.gameObject.SetActive(true);
-					m_value.LbDialoguR.text = ConfigData.NPC[digCfg.Figure].Name;
-					m_value.Npc.spriteName = ConfigData.NPC[digCfg.Figure].DialogueIcon;
+					m_value.LbDialoguR.text = ConfigData.NPC[dialogueCfg.Figure].Name;
+					m_value.Npc.spriteName = ConfigData.NPC[dialogueCfg.Figure].DialogueIcon;
 				}
-				m_value.Dialogue.text = TaskScript.Instance.SetColor(digCfg.Dialogues, Color.white);
+				m_value.Dialogue.text = TaskScript.Instance.SetColor(dialogueCfg.Dialogues, Color.white);
 			}
-			CurrentDig++;
+			CurrentDialogue++;
 		}
 		else
 		{
