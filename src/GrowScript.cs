@@ -351,14 +351,14 @@ public class GrowScript : MonoBehaviour
 	/// </summary>
 	private void ShowModel()
 	{
-		GameObject a= Resources.Load("Effector/Prefab/HeroPrfeab")as GameObject;
+		GameObject prefab= Resources.Load("Effector/Prefab/HeroPrfeab")as GameObject;
 			
 		// The previous hero model is destroyed so only one stays under the model anchor.
 		if (model !=null)
 		{
 			Destroy(model);
 		}
-		model = Instantiate(a)as GameObject;
+		model = Instantiate(prefab)as GameObject;
 		model.transform.parent = m_value.Model.transform;
 		model.transform.position = m_value.Model.transform.position;
 		// Z scale is zero, flattening the model to sit in the 2D UI.

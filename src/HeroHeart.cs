@@ -215,9 +215,9 @@ public class HeroHeart : MonoBehaviour
 
                     // Countdown shows minutes and seconds left, such as 300 seconds remaining
                     // giving 05:00.
-                    int a = (recoverTime - curDeltaSecond) / 60;
-                    int b = (recoverTime - curDeltaSecond) % 60;
-                    resurgeLabel.text = (a >= 10 ? a + "" : "0" + a) + ":" + (b >= 10 ? b + "" : "0" + b);
+                    int minute = (recoverTime - curDeltaSecond) / 60;
+                    int second = (recoverTime - curDeltaSecond) % 60;
+                    resurgeLabel.text = (minute >= 10 ? minute + "" : "0" + minute) + ":" + (second >= 10 ? second + "" : "0" + second);
                 }
                 else
                 {
