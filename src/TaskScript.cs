@@ -727,40 +727,40 @@ public class TaskScript : MonoBehaviour
 			UIEvent.instance.girl.SetActive(false);
 		}
 		// Each grow entry unlocked by this task is announced and sets the GjHint badge.
-		if(ConfigData.grow[2].UnlockTask == Opentask)
+		if(ConfigData.grow[GrowScript.OXYGEN].UnlockTask == Opentask)
 		{
 			BattleMap.instance.chapterLogShow.gameObject.SetActive(true);
-			BattleMap.instance.chapterLogShow.SetLabelShow(ConfigData.grow[2].Name + " 解锁");
+			BattleMap.instance.chapterLogShow.SetLabelShow(ConfigData.grow[GrowScript.OXYGEN].Name + " 解锁");
 			GameDataScript.GjHint = true;
 		}
-		if(ConfigData.grow[3].UnlockTask == Opentask)
+		if(ConfigData.grow[GrowScript.DEFEND].UnlockTask == Opentask)
 		{
 			BattleMap.instance.chapterLogShow.gameObject.SetActive(true);
-			BattleMap.instance.chapterLogShow.SetLabelShow(ConfigData.grow[3].Name + " 解锁");
+			BattleMap.instance.chapterLogShow.SetLabelShow(ConfigData.grow[GrowScript.DEFEND].Name + " 解锁");
 			GameDataScript.GjHint = true;
 		}
-		if(ConfigData.grow[1].UnlockTask == Opentask)
+		if(ConfigData.grow[GrowScript.DUG].UnlockTask == Opentask)
 		{
 			BattleMap.instance.chapterLogShow.gameObject.SetActive(true);
-			BattleMap.instance.chapterLogShow.SetLabelShow(ConfigData.grow[1].Name + " 解锁");
+			BattleMap.instance.chapterLogShow.SetLabelShow(ConfigData.grow[GrowScript.DUG].Name + " 解锁");
 			GameDataScript.GjHint = true;
 		}
-		if(ConfigData.grow[4].UnlockTask == Opentask)
+		if(ConfigData.grow[GrowScript.BAG].UnlockTask == Opentask)
 		{
 			BattleMap.instance.chapterLogShow.gameObject.SetActive(true);
-			BattleMap.instance.chapterLogShow.SetLabelShow(ConfigData.grow[4].Name + " 解锁");
+			BattleMap.instance.chapterLogShow.SetLabelShow(ConfigData.grow[GrowScript.BAG].Name + " 解锁");
 			GameDataScript.GjHint = true;
 		}
-		if(ConfigData.grow[5].UnlockTask == Opentask)
+		if(ConfigData.grow[GrowScript.FLY].UnlockTask == Opentask)
 		{
 			BattleMap.instance.chapterLogShow.gameObject.SetActive(true);
-			BattleMap.instance.chapterLogShow.SetLabelShow(ConfigData.grow[5].Name + " 解锁");
+			BattleMap.instance.chapterLogShow.SetLabelShow(ConfigData.grow[GrowScript.FLY].Name + " 解锁");
 			GameDataScript.GjHint = true;
 		}
-		if(ConfigData.grow[6].UnlockTask == Opentask)
+		if(ConfigData.grow[GrowScript.SHOES].UnlockTask == Opentask)
 		{
 			BattleMap.instance.chapterLogShow.gameObject.SetActive(true);
-			BattleMap.instance.chapterLogShow.SetLabelShow(ConfigData.grow[6].Name + " 解锁");
+			BattleMap.instance.chapterLogShow.SetLabelShow(ConfigData.grow[GrowScript.SHOES].Name + " 解锁");
 			GameDataScript.GjHint = true;
 		}
 		
